@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InputAxis
+{
+
+    public float value;
+
+    public bool held;
+}
