@@ -74,7 +74,7 @@ public class JournalItem
         {
             return true;
         }
-        return TALTANORPlayerPrefs.GetInt(getKey(), 0) == 1 ? true : false;
+        return OMOPlayerPrefs.GetInt(getKey(), 0) == 1 ? true : false;
     }
 
     public void setHasFound(Transform obj = null)
@@ -89,7 +89,7 @@ public class JournalItem
             {
                 JournalDiscoverController.instance.showMessage(name + " Added To Your Journal!", obj);
             }
-            TALTANORPlayerPrefs.SetInt(getKey(), 1);
+            OMOPlayerPrefs.SetInt(getKey(), 1);
         }
     }
 
@@ -97,7 +97,7 @@ public class JournalItem
     {
         if (!autoFound)
         {
-            TALTANORPlayerPrefs.SetInt(getKey(), 0);
+            OMOPlayerPrefs.SetInt(getKey(), 0);
         }
     }
 

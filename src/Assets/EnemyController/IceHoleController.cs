@@ -21,7 +21,7 @@ public class IceHoleController :SeasonObject, ProgressListener{
 		DayController.instance.removeProgressListener(this);// removes this object from progress listener list
 	}
 	public override void setSeasonSprite(Season season) {
-		if (season == Season.Spring) {
+		if (season == Season.Summer) {
 			Destroy(gameObject);
 		}
 	}

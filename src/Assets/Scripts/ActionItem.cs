@@ -297,7 +297,7 @@ public class ActionItem {
 
 			Transform theObjectAimedAt = null;
 			if (hasPebbles && isShooting) {
-				theObjectAimedAt = HUDController.instance.getAimAt (Camera.main.ScreenToWorldPoint (InputController.instance.displayInput.point));
+				theObjectAimedAt = HUDController.instance.getAimAt (Camera.main.ScreenToWorldPoint (InputController.instance.displayInput.point), false);
 			}
 			return theObjectAimedAt;
 		case Action.FireArrow:
@@ -326,7 +326,7 @@ public class ActionItem {
 			Transform theObjectAimedAtarrow = null;
 			if (isShootingarrow && hasarrows && !isClickingMenu) {
 				if (InputController.getInput () != InputController.InputType.Controller || InputController.instance.isCursorActive()) {
-				theObjectAimedAtarrow = HUDController.instance.getAimAt (Camera.main.ScreenToWorldPoint (InputController.instance.displayInput.point));
+				theObjectAimedAtarrow = HUDController.instance.getAimAt (Camera.main.ScreenToWorldPoint (InputController.instance.displayInput.point), true);
 				}
 			}
 			return theObjectAimedAtarrow;
@@ -526,7 +526,7 @@ public class ActionItem {
 			}
 				return null;
 			case Action.IceFish:
-				if (DayController.instance.season == SeasonObject.Season.Fall) {
+				if (DayController.instance.season == SeasonObject.Season.Summer) {
 					return null;
 				}
 				if (items [HUDController.equipedIndex].item == InventoryItem.Item.FishingPole) {
@@ -548,7 +548,7 @@ public class ActionItem {
 				}
 				bool canDoIt = true;
 				if (LakeController.instance != null) {
-					if (DayController.instance.season == SeasonObject.Season.Fall) {
+					if (DayController.instance.season == SeasonObject.Season.Summer) {
 						if (LakeController.instance.lakeNearColl.OverlapPoint (worldPosition)) {
 							canDoIt = false;
 						}
@@ -570,7 +570,7 @@ public class ActionItem {
 				}
 				bool canDoIt2 = true;
 				if (LakeController.instance != null) {
-					if (DayController.instance.season == SeasonObject.Season.Fall) {
+					if (DayController.instance.season == SeasonObject.Season.Summer) {
 						if (LakeController.instance.lakeNearColl.OverlapPoint (worldPosition2)) {
 							canDoIt2 = false;
 						}

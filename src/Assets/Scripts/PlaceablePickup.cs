@@ -82,7 +82,7 @@ public class PlaceablePickup : SeasonObject
 	IEnumerator pickUpItem()
 	{
         Debug.Log("Pick Up Item");
-        if (transform.GetComponent<TrapController>() != null && transform.GetComponent<TrapController>().state == TrapController.TrapState.Empty)
+        if (transform.GetComponent<TrapController>() != null && transform.GetComponent<TrapController>().state == TrapController.TrapState.Unset)
         {
             Transform newObject = hudController.createDroppedItem(new InventoryItem(InventoryItem.Item.Trap, 1), transform.position, false, true);
             hudController.startDragingObject(newObject);
@@ -122,7 +122,7 @@ public class PlaceablePickup : SeasonObject
                     hudController.redrawInventory();
                     Destroy(gameObject);
                 }
-                else if (hudController.items[index].item == InventoryItem.Item.None)
+                else if (hudController.items[index].item == InventoryItem.Item.Nothing)
                 {
                     hudController.items[index] = item;
                     hudController.checkJournalItems(item);
@@ -141,7 +141,7 @@ public class PlaceablePickup : SeasonObject
                     hudController.redrawInventory();
                     Destroy(gameObject);
                 }
-                else if (hudController.getClosestExtra().items[index - 14].item == InventoryItem.Item.None)
+                else if (hudController.getClosestExtra().items[index - 14].item == InventoryItem.Item.Nothing)
                 {
                     hudController.getClosestExtra().items[index - 14] = item;
                     hudController.checkJournalItems(item);
@@ -161,7 +161,7 @@ public class PlaceablePickup : SeasonObject
                     hudController.redrawInventory();
                     Destroy(gameObject);
                 }
-                else if (hudController.craftingSlots[index - 26].item == InventoryItem.Item.None)
+                else if (hudController.craftingSlots[index - 26].item == InventoryItem.Item.Nothing)
                 {
                     hudController.craftingSlots[index - 26] = item;
                     hudController.checkJournalItems(item);

@@ -15,7 +15,7 @@ public class Tutorial {
 
     public int getStepOn()
     {
-        return TALTANORPlayerPrefs.GetInt(key, 0);
+        return OMOPlayerPrefs.GetInt(key, 0);
     }
 
     public bool processTutorial()
@@ -47,6 +47,6 @@ public class Tutorial {
 
 	public void reset()
 	{
-		TALTANORPlayerPrefs.SetInt (key, 0);
+		OMOPlayerPrefs.SetInt (key, 0);
 	}
 }

@@ -132,6 +132,6 @@ public class TutorialStep {
 
     public void setCompletedStep(string mainKey, int step)
     {
-        TALTANORPlayerPrefs.SetInt(mainKey, step + 1);
+        OMOPlayerPrefs.SetInt(mainKey, step + 1);
     }
 }

@@ -12,7 +12,7 @@ public class VariableSpeedAnimation : AnimationController {
     {
         if (GetComponent<Rigidbody2D>().velocity.magnitude > overrideSpeed)
         {
-            if (dir == Direction.Front)
+            if (dir == Direction.Forward)
             {
                 if (set >= runForwardSequence.Length)
                 {
@@ -47,7 +47,7 @@ public class VariableSpeedAnimation : AnimationController {
     {
         if (GetComponent<Rigidbody2D>().velocity.magnitude > overrideSpeed)
         {
-            if (direction == Direction.Front)
+            if (direction == Direction.Forward)
             {
                 return runForwardSequence;
             }

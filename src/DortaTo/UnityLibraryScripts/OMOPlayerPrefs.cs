@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using OMOInputs;
 
 public class OMOPlayerPrefs
 {
@@ -11,7 +10,7 @@ public class OMOPlayerPrefs
 	
 	public static void InitPlayerPrefs (Action<bool> finishLoading)
 	{
-		OMOStorageManager.LoadString ("playerprefs", delegate(string data) {
+		TALTANORStorageManager.LoadString ("playerprefs", delegate(string data) {
 			
 			if (data == null) {	
 				Debug.Log ("Loaded No Player Prefs");
@@ -37,7 +36,7 @@ public class OMOPlayerPrefs
 	public static void SavePlayerPrefs ()
 	{	
 		Debug.Log ("Saving Player Prefs");
-		OMOStorageManager.SaveString (prefs.getDataString (), "playerprefs", SavedPlayerPrefs, String.Empty);
+		TALTANORStorageManager.SaveString (prefs.getDataString (), "playerprefs", SavedPlayerPrefs, String.Empty);
 	}
 	
 	static void SavedPlayerPrefs (bool b)

@@ -65,7 +65,7 @@ public class MapMapController : MonoBehaviour {
             }
             if (InputController.getInput() == InputController.InputType.Controller)
             {
-                GamePadDevice gpd = GPInputController.getInstance().getSoloGamePad();
+                GPInputGamePad gpd = GPInputController.getInstance().getSoloGamePad();
                 if (gpd.getBButton().down)
                 {
                     closeMe();

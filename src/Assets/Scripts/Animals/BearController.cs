@@ -411,7 +411,7 @@ public class BearController : MonoBehaviour
                 return new InventoryItem();
 
             default:
-                if (item.item != InventoryItem.Item.None)
+                if (item.item != InventoryItem.Item.Nothing)
                 {
                     for (int i = 0; i < item.total; i++)
                     {

@@ -1205,7 +1205,7 @@ public class HUDController : MonoBehaviour
         Debug.Log("Checking Item: " + inventoryItem.item);
         foreach (JournalItem foundItem in MainMenuController.instance.journalItems)
         {
-            if (foundItem.foundMethod == JournalItem.FoundMethod.Pickup)
+            if (foundItem.foundMethod == JournalItem.FoundMethod.PickUp)
             {
                 if (foundItem.pickUpItem == inventoryItem.item)
                 {
@@ -2580,7 +2580,7 @@ public class HUDController : MonoBehaviour
 
         if (LakeController.instance != null)
         {
-            if (LakeController.instance.coll.OverlapPoint(item.transform.position) && DayController.instance.season == DayController.Season.Summer)
+            if (LakeController.instance.coll.OverlapPoint(item.transform.position) && DayController.instance.season == SeasonObject.Season.Summer)
             {
                 Debug.Log("You Droped it in the lake...");
                 LakeController.instance.makeRipple(item.transform.position);

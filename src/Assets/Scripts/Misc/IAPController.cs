@@ -12,7 +12,7 @@ public class IAPController : MonoBehaviour {
 			return true;
 
 		
-		if(TALTANORPlayerPrefs.GetInt("mappack",0) == 1)
+		if(OMOPlayerPrefs.GetInt("mappack",0) == 1)
 			return true;
 		
 		if(IAP.androidPurchasedItems != null){
@@ -63,7 +63,7 @@ public class IAPController : MonoBehaviour {
 			Debug.Log("restored purchased product: " + productId);
 			
 			if(productId.Equals(iOSMapPackProductId)){
-				TALTANORPlayerPrefs.SetInt("mappack",1);
+				OMOPlayerPrefs.SetInt("mappack",1);
 				GoogleAnalytics.logScreen("Purchased Map Pack");
 			}
 		});
@@ -107,7 +107,7 @@ public class IAPController : MonoBehaviour {
 				Debug.Log( "purchase error: " + error );
 
 			if(didSucceed) {
-				TALTANORPlayerPrefs.SetInt("mappack",1);
+				OMOPlayerPrefs.SetInt("mappack",1);
 				GoogleAnalytics.logScreen("Purchased Map Pack");
 			}
 			

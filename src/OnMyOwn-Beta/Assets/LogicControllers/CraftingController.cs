@@ -29,7 +29,7 @@ public class Recipe {
 
     public bool canMake(InventoryItem[] slots) {
         for (int i = 0; i< slots.Length; i++) {
-            if (slots[i].item != InventoryItem.Item.Empty) {
+            if (slots[i].item != InventoryItem.Item.Nothing) {
                 bool found = false;
                 for (int j = 0; j < items.Length; j++) {
                     if (items[j].item == slots[i].item) {

@@ -38,6 +38,7 @@ public class TitleScreenController : MonoBehaviour {
 
     // Use this for initialization
     void Awake() {
+        OMOPlayerPrefs.InitPlayerPrefs(delegate (bool b) { });
     }
 
     void Start () {

@@ -61,8 +61,8 @@ public class BearSpawnerController : MonoBehaviour {
 	private void CheckSpawnBear(){
 
         string key = "totalGridChanges" + SaveContainer.getCurrentSaveId();
-        TALTANORPlayerPrefs.SetInt(key, TALTANORPlayerPrefs.GetInt(key, 0) + 1);
-        Debug.Log("Grid Changes: " + TALTANORPlayerPrefs.GetInt(key, 0));
+        OMOPlayerPrefs.SetInt(key, OMOPlayerPrefs.GetInt(key, 0) + 1);
+        Debug.Log("Grid Changes: " + OMOPlayerPrefs.GetInt(key, 0));
 
         if (Application.loadedLevelName.Equals("WoodlandLake")){
             if (DayController.instance.dayNumber > surviveWinterDays &&  Random.value < chanceToSpawnInLake)

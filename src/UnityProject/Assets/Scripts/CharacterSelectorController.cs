@@ -34,7 +34,7 @@ public class CharacterSelectorController : MonoBehaviour {
 				onSelected(PlayerGender.Male, false);
 			if(GPInputController.getInstance().getSoloGamePad().getAButton().down)
 				onSelected(selected);
-		}else if(InputController.getInput() == InputController.InputType.Keyboard) {
+		}else if(InputController.getInput() == InputController.InputType.MouseKeyboard) {
 			if(Input.GetKeyDown(KeyCode.D) || Input.GetKeyDown(KeyCode.RightArrow))
 				onSelected(PlayerGender.Female, false);
 			if(Input.GetKeyDown(KeyCode.A) || Input.GetKeyDown(KeyCode.LeftArrow))
@@ -50,7 +50,7 @@ public class CharacterSelectorController : MonoBehaviour {
 
 		if (playerGender == selected && canSelectStart) {
             Debug.Log("Start Game With Gender: " + selected);
-            TALTANORPlayerPrefs.SetInt("PlayerSelectedGender", (int)selected);
+            OMOPlayerPrefs.SetInt("PlayerSelectedGender", (int)selected);
 		    TitleScreenBlackScreenFade.fadeInOut(StartCutScene);
 		}
 

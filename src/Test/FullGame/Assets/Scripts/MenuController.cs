@@ -232,13 +232,13 @@ public class MenuController : MonoBehaviour {
         if (item == 0) {
             if (stage == Stage.Menu) {
                 GoogleAnalytics.logScreen("New Game");
-                TALTANORPlayerPrefs.SetInt("Load", 0);
+                OMOPlayerPrefs.SetInt("Load", 0);
                 StartCoroutine (startFadeToCutScene (true));
             }
         } else if (item == 1) {
             if (stage == Stage.Menu && continueExist) {
                 GoogleAnalytics.logScreen("Continue Game");
-                TALTANORPlayerPrefs.SetInt("Load", 1);
+                OMOPlayerPrefs.SetInt("Load", 1);
                 StartCoroutine (startFadeToCutScene (false));
             }
         } else if (item == 2) {

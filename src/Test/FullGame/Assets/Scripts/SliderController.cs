@@ -31,7 +31,7 @@ public class SliderController : MonoBehaviour {
                 if(newX > offset*2) {
                     newX = offset * 2;
                 }
-                TALTANORPlayerPrefs.SetFloat(refString, newX / (offset * 2));
+                OMOPlayerPrefs.SetFloat(refString, newX / (offset * 2));
             }
         }
         transform.localPosition = new Vector3(-offset + (offset * 2) * getValue(), 0, 0);
@@ -39,7 +39,7 @@ public class SliderController : MonoBehaviour {
     }
 
     public float getValue() {
-        return TALTANORPlayerPrefs.GetFloat(refString, 0f);
+        return OMOPlayerPrefs.GetFloat(refString, 0f);
     }
 
     public void addValue(float val) {
@@ -51,6 +51,6 @@ public class SliderController : MonoBehaviour {
         if(newValue < 0) {
             newValue = 0;
         }
-        TALTANORPlayerPrefs.SetFloat (refString, newValue);
+        OMOPlayerPrefs.SetFloat (refString, newValue);
     }
 }

@@ -1,0 +1,82 @@
+// Test helper: a fresh game, as a new process would start it (its own save folder, the game's statics as
+// the runtime first gives them), run through the host.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public static class Play
+{
+	static Dictionary<FieldInfo, object> firstValues;
+
+	public static string NewFolder ()
+	{
+		string dir = Path.Combine (Path.GetTempPath (), "omo-test-" + Guid.NewGuid ().ToString ("N"));
+		Directory.CreateDirectory (dir);
+		return dir;
+	}
+
+	public static GameHost Host (bool start = true, string dir = null)
+	{
+		ResetStatics ();
+		dir = dir ?? NewFolder ();
+		GameHost host = new GameHost (dir);
+		if (start) {
+			host.Start ();
+		}
+		return host;
+	}
+
+	static void ResetStatics ()
+	{
+		const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		if (firstValues == null) {
+			firstValues = new Dictionary<FieldInfo, object> ();
+			foreach (Type t in typeof(DayController).Assembly.GetTypes ()) {
+				if (t.IsGenericTypeDefinition) {
+					continue;
+				}
+				RuntimeHelpers.RunClassConstructor (t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields (all)) {
+					if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string))) {
+						firstValues [f] = f.GetValue (null);
+					}
+				}
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> kv in firstValues) {
+			kv.Key.SetValue (null, kv.Value);
+		}
+		foreach (Type t in typeof(DayController).Assembly.GetTypes ()) {
+			if (t.IsGenericTypeDefinition) {
+				continue;
+			}
+			foreach (FieldInfo f in t.GetFields (all)) {
+				if (f.IsLiteral || f.IsInitOnly) {
+					continue;
+				}
+				object v = f.GetValue (null);
+				if (v is IList list && !(v is Array)) {
+					list.Clear ();
+				} else if (typeof(UnityEngine.Object).IsAssignableFrom (f.FieldType)) {
+					f.SetValue (null, null);
+				}
+			}
+		}
+	}
+
+	public static void Run (this GameHost host, params string[] commands)
+	{
+		foreach (string c in commands) {
+			host.Command (c);
+		}
+	}
+
+	public static GameObject Find (string name)
+	{
+		return GameHost.Find (name);
+	}
+}
