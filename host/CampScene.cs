@@ -577,7 +577,7 @@ public static class CampScene
 		// the trails between neighbouring camps, in map (world) units around the map's centre
 		map.dottedLines = new CreateDottedLine[3];
 		for (int i = 0; i < 3; i++) {
-			CreateDottedLine trail = Kit.Obj<CreateDottedLine> ("MapTrail" + i, map.transform, 0, 0);
+			CreateDottedLine trail = Kit.Obj<CreateDottedLine> ("MapTrail" + i, c, 0, 0);
 			trail.lineRenderer = trail.gameObject.AddComponent<LineRenderer> ();
 			Vector3 from = new Vector3 (-4.5f + 3.3f * i, -2.2f + 1.8f * i, -1);
 			Vector3 to = new Vector3 (-4.5f + 3.3f * (i + 1), -2.2f + 1.8f * (i + 1), -1);

@@ -19,9 +19,14 @@ public static class Play
 		return dir;
 	}
 
+	// What the game printed since the host was made: each Debug.Log line, and "ERROR: …" for an exception.
+	public static StringWriter Log = new StringWriter ();
+
 	public static GameHost Host (bool start = true, string dir = null)
 	{
 		ResetStatics ();
+		Log = new StringWriter ();
+		Console.SetOut (Log);
 		dir = dir ?? NewFolder ();
 		GameHost host = new GameHost (dir);
 		if (start) {
