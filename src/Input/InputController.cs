@@ -62,16 +62,16 @@ public class InputController : MonoBehaviour {
                 break;
         }
 
-        if (getInput() == InputType.Controller)
-        {
-            this.displayInput.point = new Vector2(Screen.width / 2, Screen.height / 2);
-        }
-
         main = new PointType(PointType.PType.Main,false, false,false,  false);
         sec = new PointType(PointType.PType.Secondary,  false, false,false, false);
 
 
         displayInput = new DisplayInput(main, sec);
+
+        if (getInput() == InputType.Controller)
+        {
+            this.displayInput.point = new Vector2(Screen.width / 2, Screen.height / 2);
+        }
 
         doubleTapListener = new DoubleTapListener(doubleTapTime, doubleTapDistance);
 

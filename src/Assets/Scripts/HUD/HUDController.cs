@@ -1059,7 +1059,7 @@ public class HUDController : MonoBehaviour
         playerController.canAnimate = true;
         playerController.canControl = true;
         playerController.canOverrideAction = true;
-        DayController.instance.modifyFatigue(getActionFatigue(currententlyPerformingAction, currentlyPerformingObject));
+        DayController.instance.modifyFatigue(-getActionFatigue(currententlyPerformingAction, currentlyPerformingObject));
     }
 
     public float getWeight()
