@@ -26,7 +26,8 @@ public static class TitleScene
 		Canvas canvas = Kit.Canvas ("TitleCanvas");
 		Transform c = canvas.transform;
 
-		TitleScreenBlackScreenFade fade = Kit.Obj<TitleScreenBlackScreenFade> ("BlackScreenFade", c);
+		// on a canvas of its own: the title canvas is hidden when the cut-scene starts, and the fade goes on
+		TitleScreenBlackScreenFade fade = Kit.Obj<TitleScreenBlackScreenFade> ("BlackScreenFade", Kit.Canvas ("FadeCanvas").transform);
 		fade.ivFade = Kit.Image ("FadeImage", fade.transform, 640, 360, "Black");
 		fade.baseInTime = 0.5f;
 		fade.baseOutTime = 0.5f;
