@@ -340,7 +340,7 @@ public static class CampHud
 		hud.fireBowHeatIncrease = 0.15f;
 		hud.fireBowHeatDecrease = 0.3f;
 		hud.smokeEmissionRateMax = 30;
-		// energy spent per chop at the ice and per fire bow stroke (added to the energy bar)
+		// energy per chop at the ice and per fire bow stroke (passed straight to DayController.modifyFatigue: negative)
 		hud.chopHoleFatigue = -0.5f;
 		hud.fireBowFatigue = -0.2f;
 		hud.waitForBite = new Vector2 (3, 8);
@@ -498,7 +498,8 @@ public static class CampHud
 	}
 
 	// ALL_ACTIONS: one per ActionItem.Action, in the enum's order (the first that finds a target wins).
-	// fatigue is what endPerformAction adds to the energy bar: negative, energy spent (trees use TreeController.fatigue).
+	// fatigue is the energy an action costs (DayController.canDo checks it, endPerformAction takes it off the
+	// energy bar); chopping a tree costs its TreeController.fatigue instead.
 	static ActionItem[] Actions ()
 	{
 		Array all = Enum.GetValues (typeof(ActionItem.Action));
@@ -516,13 +517,13 @@ public static class CampHud
 	{
 		switch (a) {
 		case ActionItem.Action.ChopDownTree:
-			return -4;
+			return 4;
 		case ActionItem.Action.PickBerries:
 		case ActionItem.Action.CastFishingRod:
 		case ActionItem.Action.UseFireBow:
 		case ActionItem.Action.ChopHoleInIce:
 		case ActionItem.Action.IceFish:
-			return -1;
+			return 1;
 		case ActionItem.Action.SetTrap:
 		case ActionItem.Action.SetTrapFox:
 		case ActionItem.Action.SetTrapBanes:
@@ -536,12 +537,12 @@ public static class CampHud
 		case ActionItem.Action.PickFireWeed:
 		case ActionItem.Action.WalkAndPlaceDeadfall:
 		case ActionItem.Action.WalkAndPlaceSnare:
-			return -0.5f;
+			return 0.5f;
 		case ActionItem.Action.PlaceLog:
 		case ActionItem.Action.LightFire:
-			return -0.2f;
+			return 0.2f;
 		case ActionItem.Action.PlaceStick:
-			return -0.1f;
+			return 0.1f;
 		default:
 			return 0;
 		}

@@ -80,13 +80,13 @@ public static class CampWorld
 	// Per-cell amounts (a 40×40 cell): a few dozen trees, some bushes, a few animals. Fractions are chances.
 	static void Densities (ObjectSpawner s, string scene)
 	{
-		s.totalPatchs = 12;
+		s.totalPatchs = 8;
 		s.patchSize = 1;
-		s.patchFlowerRange = new Vector2 (3, 7);
+		s.patchFlowerRange = new Vector2 (3, 6);
 		s.patchRockRange = new Vector2 (1, 3);
 		s.amountOfFlintRock = 0.15f;
-		s.amountOfGrassClump = 16;
-		s.amountOfRock = 2; // big rocks
+		s.amountOfGrassClump = 12;
+		s.amountOfRock = 1.5f; // big rocks
 		switch (scene) {
 		case "Alpine":
 		case "Mountain":
@@ -112,15 +112,15 @@ public static class CampWorld
 			s.amountOfGrassClump = 8;
 			break;
 		default: // Woodland, WoodlandLake
-			s.amountOfTrees = new float[] { 8, 8, 6, 6 };
-			s.amountOfBerryBush = 3;
-			s.amountOfFallenTree = 2;
-			s.amountOfButterfly = 3;
+			s.amountOfTrees = new float[] { 6, 6, 5, 5 };
+			s.amountOfBerryBush = 2;
+			s.amountOfFallenTree = 1.5f;
+			s.amountOfButterfly = 2;
 			s.amountOfSquirrel = 1;
 			s.amountOfFox = 0.3f;
 			s.amountOfDeer = 0.3f;
 			s.amountOfBunnyHole = 1;
-			s.amountOfFireWeed = scene == "WoodlandLake" ? 5 : 3;
+			s.amountOfFireWeed = scene == "WoodlandLake" ? 4 : 2;
 			s.amountOfBanesBerry = scene == "WoodlandLake" ? 1 : 0.5f;
 			break;
 		}
@@ -142,7 +142,7 @@ public static class CampWorld
 		near.isTrigger = true;
 
 		LakeController lc = lake.AddComponent<LakeController> ();
-		lc.totalFish = 15;
+		lc.totalFish = 8;
 		lc.fishPrefab = Prefab ("Fish");
 		lc.coll = water;
 		lc.lakeNearColl = near;
@@ -179,7 +179,7 @@ public static class CampWorld
 
 		foreach (string n in new[] { "TreeA", "TreeB", "TreeC", "TreeD" }) {
 			GameObject t = P (n, n + "_Summer", "Objects", "Tree");
-			Box (t, 1, 1.2f, false, 0.6f);
+			Circle (t, 0.5f, false, 0.5f); // the trunk
 			TreeController tc = t.AddComponent<TreeController> ();
 			tc.sprites = Seasons (n);
 			tc.treeSprite = Seasons (n);
@@ -230,14 +230,14 @@ public static class CampWorld
 		Butterfly ();
 
 		GameObject weed = P ("Fireweed", "Fireweed0", "Objects", "Fireweed");
-		Box (weed, 0.6f, 1, true, 0.5f);
+		Circle (weed, 0.35f, true, 0.4f);
 		FireweedController fw = weed.AddComponent<FireweedController> ();
 		fw.fireweedSprites = Kit.Sprites ("Fireweed", 3);
 		fw.pickedSprite = Kit.Sprite ("FireweedPicked");
 		fw.renderer = weed.GetComponent<SpriteRenderer> ();
 		fw.shadow = Shadow (weed);
 
-		// animals: name, radius, health, damage needed, loot, tracks, journal entry
+		// animals: name, radius, health, damage needed, loot, tracks (walkers only: squirrels and ptarmigan sit still), journal entry
 		GameObject bunny = Animal ("Bunny", 0.3f, 0.5f, 0, Loot (InventoryItem.Item.RawRabbit, InventoryItem.Item.Fur), track, null);
 		bunny.AddComponent<BunnyController> ();
 		GameObject lemming = Animal ("Lemming", 0.2f, 0.5f, 0, Loot (InventoryItem.Item.RawRabbit), track, JournalItem.CanSeeObject.Lemming);
@@ -293,10 +293,11 @@ public static class CampWorld
 		return b;
 	}
 
-	static CircleCollider2D Circle (GameObject go, float r, bool trigger)
+	static CircleCollider2D Circle (GameObject go, float r, bool trigger, float up = 0)
 	{
 		CircleCollider2D c = go.AddComponent<CircleCollider2D> ();
 		c.radius = r;
+		c.offset = new Vector2 (0, up);
 		c.isTrigger = trigger;
 		return c;
 	}
@@ -342,7 +343,11 @@ public static class CampWorld
 		GameObject go = P (name, name + "_Summer", layer, tag);
 		go.AddComponent<BasicSeasonObject> ().sprites = Seasons (name);
 		if (w > 0) {
-			Box (go, w, h, !blocks, blocks ? 0 : h / 2);
+			if (blocks) {
+				Box (go, w, h, false);
+			} else {
+				Circle (go, w / 2, true, h / 2);
+			}
 		}
 		return go;
 	}
@@ -350,7 +355,7 @@ public static class CampWorld
 	static void Bush (string name, InventoryItem.Item berry, JournalItem.CanSeeObject? see)
 	{
 		GameObject go = P (name, name + "_Berries", "Objects", "BerryBush");
-		Box (go, 1, 0.8f, true, 0.4f);
+		Circle (go, 0.5f, true, 0.4f);
 		BerryController bc = go.AddComponent<BerryController> ();
 		bc.bush = Kit.Sprite (name + "_Picked");
 		bc.berryBush = Kit.Sprite (name + "_Berries");
@@ -457,29 +462,29 @@ public static class CampWorld
 		return go.transform;
 	}
 
-	// A walking animal: sprite, trigger collider, body moved by velocity, walk animation, loot on death, shadow,
-	// footprints in the snow. Its controller is added by the caller.
+	// An animal: sprite, trigger collider, loot on death, shadow. One that walks (it leaves tracks) also gets a body
+	// moved by velocity, the walk animation and footprints in the snow. Its controller is added by the caller.
 	static GameObject Animal (string name, float radius, float health, float minHurt, InventoryItem[] loot, Transform track, JournalItem.CanSeeObject? see)
 	{
 		GameObject go = P (name, name + "Forward");
 		Circle (go, radius, true);
-		go.AddComponent<Rigidbody2D> ().gravityScale = 0;
 		HealthController hc = go.AddComponent<HealthController> ();
 		hc.health = health;
 		hc.minHealthHurt = minHurt;
 		hc.items = loot;
 		ShadowCreator shadow = Shadow (go);
-		AnimationController anim = go.AddComponent<AnimationController> ();
-		anim.objectRenderer = go.GetComponent<SpriteRenderer> ();
-		anim.shadowCreator = shadow;
-		anim.walkForwardSequence = Kit.Sprites (name + "WalkForward", 4);
-		anim.walkBackwardSequence = Kit.Sprites (name + "WalkBackward", 4);
-		anim.walkSidewaysSequence = Kit.Sprites (name + "WalkSideways", 4);
-		anim.forwardSprite = Kit.Sprite (name + "Forward");
-		anim.backwardSprite = Kit.Sprite (name + "Backward");
-		anim.sidewaysSprite = Kit.Sprite (name + "Sideways");
-		anim.frameRate = 0.1f;
 		if (track != null) {
+			go.AddComponent<Rigidbody2D> ().gravityScale = 0;
+			AnimationController anim = go.AddComponent<AnimationController> ();
+			anim.objectRenderer = go.GetComponent<SpriteRenderer> ();
+			anim.shadowCreator = shadow;
+			anim.walkForwardSequence = Kit.Sprites (name + "WalkForward", 4);
+			anim.walkBackwardSequence = Kit.Sprites (name + "WalkBackward", 4);
+			anim.walkSidewaysSequence = Kit.Sprites (name + "WalkSideways", 4);
+			anim.forwardSprite = Kit.Sprite (name + "Forward");
+			anim.backwardSprite = Kit.Sprite (name + "Backward");
+			anim.sidewaysSprite = Kit.Sprite (name + "Sideways");
+			anim.frameRate = 0.1f;
 			CreateTrackController ct = go.AddComponent<CreateTrackController> ();
 			ct.trackSprite = Kit.Sprite (name + "Track");
 			ct.trackPrefab = track;

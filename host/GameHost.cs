@@ -24,6 +24,9 @@ public class GameHost
 		}
 		UnityEngine.Random.InitState (seed);
 		Engine.sceneBuilder = Scenes.Build;
+		// the project's Script Execution Order: the spawner restores a save before the day starts, so that
+		// DayController's arrival screen shows the journey quote the spawner's load asks for
+		Engine.executionOrder [typeof(ObjectSpawner)] = -1;
 	}
 
 	public bool quit { get { return Engine.quitRequested; } }

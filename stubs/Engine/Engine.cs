@@ -10,6 +10,8 @@ namespace UnityEngine
     {
         public static Action<string> sceneBuilder;
         public static bool quitRequested;
+        // the project's Script Execution Order: a type with a lower number gets its messages first; others at 0
+        public static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
@@ -41,6 +43,8 @@ namespace UnityEngine
         {
             Time.Advance(dt);
             var behaviours = Live<MonoBehaviour>();
+            if (executionOrder.Count > 0)
+                behaviours = new List<MonoBehaviour>(System.Linq.Enumerable.OrderBy(behaviours, mb => executionOrder.TryGetValue(mb.GetType(), out int o) ? o : 0));
             foreach (var mb in behaviours)
             {
                 if (mb.destroyed || !mb.awoken || mb.started || !mb.enabled || !mb._gameObject.activeInHierarchy) continue;
