@@ -71,6 +71,8 @@ public static class TitleScene
 
 		EnteranceWordingController wording = Kit.Obj<EnteranceWordingController> ("PressEnter", title.transform, 640, 200);
 		title.pressEnterObject = wording.gameObject;
+		// a click on it goes on to the menu with the input type already stored (the code's public CloseAndContinue)
+		wording.gameObject.AddComponent<Button> ().onClick.AddListener (() => title.CloseAndContinue (true));
 		wording.heading = Kit.Text ("Heading", wording.transform, 0, 0, "Press Enter");
 		wording.ivEnter = Kit.Image ("EnterIcon", wording.transform, -100, -40, "EnterKey");
 		wording.tvOr = Kit.Text ("Or", wording.transform, 0, -40, "or");

@@ -85,3 +85,41 @@ public static class Play
 		return GameHost.Find (name);
 	}
 }
+
+public static class Camp
+{
+	// Runs frames until the condition holds; fails after the given game seconds.
+	public static void Until (this GameHost host, Func<bool> condition, float seconds = 30)
+	{
+		for (int i = 0; i < seconds / GameHost.FrameStep && !condition (); i++) {
+			host.Frame ();
+		}
+		Xunit.Assert.True (condition (), "condition not met in " + seconds + " s");
+	}
+
+	// The arrival screen waits for its continue: the camp is loaded and the spawner has filled it.
+	public static bool ArrivalShown ()
+	{
+		return DayController.instance != null && ObjectSpawner.instance != null && !ObjectSpawner.instance.loading
+			&& GameObject.Find ("ContinueButton") != null;
+	}
+
+	// The title, then a new game through the character select and the intro, to the survivor in control in
+	// Woodland. The title is left by its "Press Enter" object, so the input stays the stored type
+	// (keyboard and mouse on a new install).
+	public static GameHost NewGame (GameHost host = null, string gender = "Male")
+	{
+		host = host ?? Play.Host ();
+		host.Until (() => GameObject.Find ("PressEnter") != null, 20);
+		host.Run ("ui PressEnter");
+		host.Until (() => GameObject.Find ("NewGameButton") != null, 5);
+		host.Run ("ui NewGameButton", "ui " + gender + "Button");
+		if (gender != "Male") {
+			host.Run ("ui " + gender + "Button");
+		}
+		host.Until (ArrivalShown, 40);
+		host.Run ("ui ContinueButton");
+		host.Until (() => !DayController.instance.night, 5);
+		return host;
+	}
+}

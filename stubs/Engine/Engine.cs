@@ -29,12 +29,29 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) => objects.Add(go);
-        internal static void Register(Component c) => components.Add(c);
+        // the live components by their own type, so that a query for one kind need not look at every component
+        static readonly Dictionary<Type, List<Component>> byType = new Dictionary<Type, List<Component>>();
 
-        internal static List<T> Live<T>() where T : Component
+        internal static void Register(Component c)
         {
-            var l = new List<T>();
-            foreach (var c in components) if (!c.destroyed && c is T t) l.Add(t);
+            components.Add(c);
+            if (!byType.TryGetValue(c.GetType(), out var l)) byType[c.GetType()] = l = new List<Component>();
+            l.Add(c);
+        }
+
+        internal static List<T> Live<T>() where T : Component => LiveOf(typeof(T)).ConvertAll(c => (T)c);
+
+        internal static List<Component> LiveOf(Type type)
+        {
+            var l = new List<Component>();
+            if (type == typeof(MonoBehaviour) || type == typeof(Behaviour) || !typeof(Component).IsAssignableFrom(type) || type == typeof(Component))
+            {
+                foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) l.Add(c);
+                return l;
+            }
+            foreach (var kv in byType)
+                if (type.IsAssignableFrom(kv.Key))
+                    foreach (var c in kv.Value) if (!c.destroyed) l.Add(c);
             return l;
         }
 
@@ -77,7 +94,7 @@ namespace UnityEngine
                 if (!go.destroyed && go._transform._parent == null) DestroyNow(go);
             foreach (var c in components) c.destroyed = true;
             foreach (var go in objects) go.destroyed = true;
-            objects.Clear(); components.Clear(); coroutines.Clear(); destroyQueue.Clear(); pendingLoads.Clear();
+            objects.Clear(); components.Clear(); byType.Clear(); coroutines.Clear(); destroyQueue.Clear(); pendingLoads.Clear();
             Physics2D.ResetTriggers();
             Time.Reset();
             Input.Reset();
@@ -90,6 +107,7 @@ namespace UnityEngine
         {
             objects.RemoveAll(o => o.destroyed);
             components.RemoveAll(c => c.destroyed);
+            foreach (var l in byType.Values) l.RemoveAll(c => c.destroyed);
             coroutines.RemoveAll(c => c.done);
         }
 
@@ -141,8 +159,8 @@ namespace UnityEngine
                 foreach (var go in objects.ToArray())
                     if (!go.destroyed && go.activeInHierarchy) yield return go;
             if (typeof(Component).IsAssignableFrom(type) || type.IsAssignableFrom(typeof(Component)))
-                foreach (var c in components.ToArray())
-                    if (!c.destroyed && type.IsInstanceOfType(c) && c._gameObject.activeInHierarchy) yield return c;
+                foreach (var c in LiveOf(type))
+                    if (!c.destroyed && c._gameObject.activeInHierarchy) yield return c;
         }
 
         // ---- destruction ----
