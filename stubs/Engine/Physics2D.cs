@@ -31,16 +31,25 @@ namespace UnityEngine
 
         internal virtual Shape GetShape() => new Shape { circle = true, center = transform.TransformPoint(offset), radius = 0f };
 
-        public Bounds bounds
+        public Bounds bounds => BoundsOf(GetShape());
+
+        internal Bounds BoundsOf(Shape s)
         {
-            get
-            {
-                var s = GetShape();
-                float z = transform.position.z;
-                if (s.circle) return new Bounds(new Vector3(s.center.x, s.center.y, z), new Vector3(2 * s.radius, 2 * s.radius, 0));
-                float x0 = s.poly.Min(p => p.x), x1 = s.poly.Max(p => p.x), y0 = s.poly.Min(p => p.y), y1 = s.poly.Max(p => p.y);
-                return new Bounds(new Vector3((x0 + x1) / 2, (y0 + y1) / 2, z), new Vector3(x1 - x0, y1 - y0, 0));
-            }
+            float z = transform.position.z;
+            if (s.circle) return new Bounds(new Vector3(s.center.x, s.center.y, z), new Vector3(2 * s.radius, 2 * s.radius, 0));
+            float x0 = s.poly[0].x, x1 = x0, y0 = s.poly[0].y, y1 = y0;
+            foreach (var p in s.poly) { x0 = Math.Min(x0, p.x); x1 = Math.Max(x1, p.x); y0 = Math.Min(y0, p.y); y1 = Math.Max(y1, p.y); }
+            return new Bounds(new Vector3((x0 + x1) / 2, (y0 + y1) / 2, z), new Vector3(x1 - x0, y1 - y0, 0));
+        }
+
+        // How far the shape can reach from the transform's position: a quick test before the exact one.
+        internal virtual float Reach(float scale) => offset.magnitude * scale;
+
+        internal bool MayReach(Vector2 p, float margin)
+        {
+            Vector3 s = transform.lossyScale;
+            float r = Reach(Math.Max(Math.Abs(s.x), Math.Abs(s.y))) + margin;
+            return (p - (Vector2)transform.position).sqrMagnitude <= r * r + 1e-4f;
         }
 
         public bool OverlapPoint(Vector2 point) => enabled && _gameObject.activeInHierarchy && Geometry.Contains(GetShape(), point);
@@ -49,6 +58,8 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
+
+        internal override float Reach(float scale) => (offset.magnitude + size.magnitude * 0.5f) * scale;
 
         internal override Shape GetShape()
         {
@@ -68,6 +79,8 @@ namespace UnityEngine
     public class CircleCollider2D : Collider2D
     {
         public float radius { get; set; } = 0.5f;
+
+        internal override float Reach(float scale) => (offset.magnitude + radius) * scale;
 
         internal override Shape GetShape()
         {
@@ -118,6 +131,7 @@ namespace UnityEngine
             if (distance < 0f) distance = Mathf.Infinity;
             foreach (var c in Candidates(layerMask))
             {
+                if (pointQuery && !c.MayReach(origin, 0f)) continue;
                 var s = c.GetShape();
                 if (pointQuery)
                 {
@@ -133,7 +147,7 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
         {
             var circle = new Shape { circle = true, center = point, radius = radius };
-            return Candidates(layerMask).Where(c => Geometry.Overlap(circle, c.GetShape())).ToArray();
+            return Candidates(layerMask).Where(c => c.MayReach(point, radius) && Geometry.Overlap(circle, c.GetShape())).ToArray();
         }
 
         // Trigger messages. As in Unity, a pair only reports when at least one collider is a trigger
@@ -148,29 +162,54 @@ namespace UnityEngine
             var shapes = new Dictionary<Collider2D, Shape>();
             var boxes = new Dictionary<Collider2D, Bounds>();
             var body = new Dictionary<Collider2D, Rigidbody2D>();
-            foreach (var c in all) { shapes[c] = c.GetShape(); boxes[c] = c.bounds; body[c] = c.attachedRigidbody; }
-            var bodies = all.Where(c => body[c] != null).Select(c => (c, rb: body[c])).ToList();
+            // a grid of cells, so that a body's collider is only tested against those near it
+            const float cell = 8f;
+            var grid = new Dictionary<(int, int), List<Collider2D>>();
+            foreach (var c in all)
+            {
+                var s = c.GetShape();
+                shapes[c] = s; boxes[c] = c.BoundsOf(s); body[c] = c.attachedRigidbody;
+                foreach (var k in Cells(boxes[c], cell))
+                {
+                    if (!grid.TryGetValue(k, out var l)) grid[k] = l = new List<Collider2D>();
+                    l.Add(c);
+                }
+            }
             var now = new HashSet<long>();
             var enter = new List<(Collider2D, Collider2D)>();
-            foreach (var (a, rbA) in bodies)
-                foreach (var b in all)
-                {
-                    if (a == b || !(a.isTrigger || b.isTrigger)) continue;
-                    if (rbA == body[b]) continue; // parts of the same body
-                    long key = a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
-                    if (now.Contains(key)) continue;
-                    Bounds ba = boxes[a], bb = boxes[b];
-                    if (ba.min.x > bb.max.x || bb.min.x > ba.max.x || ba.min.y > bb.max.y || bb.min.y > ba.max.y) continue;
-                    if (!Geometry.Overlap(shapes[a], shapes[b])) continue;
-                    now.Add(key);
-                    if (!overlapping.Contains(key)) enter.Add((a, b));
-                }
+            foreach (var a in all)
+            {
+                var rbA = body[a];
+                if (rbA == null) continue;
+                foreach (var k in Cells(boxes[a], cell))
+                    foreach (var b in grid[k])
+                    {
+                        if (a == b || !(a.isTrigger || b.isTrigger)) continue;
+                        if (rbA == body[b]) continue; // parts of the same body
+                        long key = a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
+                        if (now.Contains(key)) continue;
+                        Bounds ba = boxes[a], bb = boxes[b];
+                        if (ba.min.x > bb.max.x || bb.min.x > ba.max.x || ba.min.y > bb.max.y || bb.min.y > ba.max.y) continue;
+                        if (!Geometry.Overlap(shapes[a], shapes[b])) continue;
+                        now.Add(key);
+                        if (!overlapping.Contains(key)) enter.Add((a, b));
+                    }
+            }
             overlapping = now;
             foreach (var (a, b) in enter)
             {
                 Send(a, b);
                 Send(b, a);
             }
+        }
+
+        static IEnumerable<(int, int)> Cells(Bounds b, float cell)
+        {
+            int x0 = Mathf.FloorToInt(b.min.x / cell), x1 = Mathf.FloorToInt(b.max.x / cell);
+            int y0 = Mathf.FloorToInt(b.min.y / cell), y1 = Mathf.FloorToInt(b.max.y / cell);
+            for (int x = x0; x <= x1; x++)
+                for (int y = y0; y <= y1; y++)
+                    yield return (x, y);
         }
 
         static void Send(Collider2D to, Collider2D other)
