@@ -268,7 +268,7 @@ public class GameHost
 					shows = true;
 					Image im = g as Image;
 					if (im != null && im.sprite != null) {
-						sprite = im.sprite.name;
+						sprite = im.sprite.name != "" || im.sprite.texture == null ? im.sprite.name : "(picture " + im.sprite.texture.width + "x" + im.sprite.texture.height + ")";
 					}
 					Text tx = g as Text;
 					if (tx != null) {
