@@ -27,6 +27,9 @@ public class GameHost
 		// the project's Script Execution Order: the spawner restores a save before the day starts, so that
 		// DayController's arrival screen shows the journey quote the spawner's load asks for
 		Engine.executionOrder [typeof(ObjectSpawner)] = -1;
+		// InputController first: the others read what it made of this frame's input (and with no pad connected
+		// it falls back to keyboard and mouse before any of them asks the pad)
+		Engine.executionOrder [typeof(InputController)] = -2;
 	}
 
 	public bool quit { get { return Engine.quitRequested; } }
