@@ -25,6 +25,7 @@ public static class Play
 	public static GameHost Host (bool start = true, string dir = null)
 	{
 		ResetStatics ();
+		IAP.reset ();
 		Log = new StringWriter ();
 		Console.SetOut (Log);
 		dir = dir ?? NewFolder ();
