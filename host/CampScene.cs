@@ -579,6 +579,7 @@ public static class CampScene
 		for (int i = 0; i < 3; i++) {
 			CreateDottedLine trail = Kit.Obj<CreateDottedLine> ("MapTrail" + i, c, 0, 0);
 			trail.lineRenderer = trail.gameObject.AddComponent<LineRenderer> ();
+			trail.lineRenderer.useWorldSpace = false;
 			Vector3 from = new Vector3 (-4.5f + 3.3f * i, -2.2f + 1.8f * i, -1);
 			Vector3 to = new Vector3 (-4.5f + 3.3f * (i + 1), -2.2f + 1.8f * (i + 1), -1);
 			trail.positions = new Vector3[] { from, (from + to) / 2 + new Vector3 (0, 0.4f, 0), to };
