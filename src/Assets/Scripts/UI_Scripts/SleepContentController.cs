@@ -42,7 +42,7 @@ public class SleepContentController : MonoBehaviour {
 		}
 		else if(type == ContentType.RandomNight)
 		{
-			line1Text.text = "Day " + day.dayNumber;
+			line1Text.text = "Day " + (day.dayNumber + 1);
 			line2Text.text = "";
 			loadingAnimation.tryShowSaving();
 		}
