@@ -716,6 +716,10 @@ public static class CampHud
 		Kit.Renderer (sprite, "BobberAboveWater", "Objects").sortingOrder = 20;
 		b.bobberSprite = sprite.transform;
 		GameObject hook = Kit.Obj ("Hook", go.transform, 0, -0.4f);
+		hook.tag = "Hook"; // the fish find it by its tag (FishController.isHookNear)
+		CircleCollider2D hookCollider = hook.AddComponent<CircleCollider2D> ();
+		hookCollider.radius = 0.1f;
+		hookCollider.isTrigger = true;
 		Kit.Renderer (hook, "HookAboveWater", "Objects").sortingOrder = 19;
 		LineRenderer hookLine = hook.AddComponent<LineRenderer> ();
 		hookLine.sortingLayerName = "Objects";
@@ -724,6 +728,9 @@ public static class CampHud
 		b.underwaterHook = Kit.Sprite ("HookUnderWater");
 		b.aboveWaterLineMaterial = new Material (hookLine.material) { name = "FishingLineAboveWater" };
 		b.underWaterLineMaterial = new Material (hookLine.material) { name = "FishingLineUnderWater" };
+		// a fish's pull on the pole's scale (PlayerController.maxStressOnPole; ice fishing starts at 250): reeling in an
+		// average fish (weight 5) without letting go breaks the line after about 5 units
+		b.weightToTension = 60;
 		return go.transform;
 	}
 

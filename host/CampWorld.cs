@@ -528,6 +528,9 @@ public static class CampWorld
 		fc.mouth = mouth.transform;
 		fc.fishWeightBetween = new Vector2 (2, 8);
 		fc.averageFishWeight = 5;
+		// a dart at the hook (and away after a loss) stops within 0.05 of its point: a frame's step (1/30 s) must fit
+		// in that reach, or the fish overshoots it back and forth for ever
+		fc.fishAttackSpeed = 2.9f;
 		fc.aboveWaterFishSprite = Kit.Sprites ("FishAboveWater", 2);
 		fc.underWaterFishSprite = Kit.Sprite ("FishUnderWater");
 		fc.affectedSprites = new SpriteRenderer[] { body };

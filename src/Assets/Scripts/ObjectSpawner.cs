@@ -691,6 +691,6 @@ public class ObjectSpawner : MonoBehaviour {
 			spawning++;
 		}
 		loading = false;
-		changeSeason (DayController.instance.season);
+		changeSeason (dayController.season);
 	}
 }
