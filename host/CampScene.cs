@@ -471,7 +471,8 @@ public static class CampScene
 			item.ivIcon = Kit.Image ("JournalCellIcon", cell.transform, 0, 0);
 			item.foundColor = new Color (1, 1, 1, 1);
 			item.notFoundColor = new Color (0, 0, 0, 1);
-			cell.AddComponent<Button> ().onClick.AddListener (item.onClick);
+			// set in the row prefab: Instantiate points the copy's click at the copy's controller
+			UnityEditor.Events.UnityEventTools.AddPersistentListener (cell.AddComponent<Button> ().onClick, item.onClick);
 			rowController.items [i] = item;
 		}
 		return row.transform;

@@ -1,5 +1,8 @@
-// Stands in for UnityEngine.Events (UnityEvent, UnityEvent<T0>, UnityAction): runtime listener lists.
+// Stands in for UnityEngine.Events (UnityEvent, UnityEvent<T0>, UnityAction): runtime listener lists, and the
+// persistent calls a scene or prefab holds (UnityEditor.Events.UnityEventTools.AddPersistentListener).
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -16,8 +19,13 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
 
+        // Persistent calls: set in the inspector, copied by Instantiate with their target remapped to the copy.
+        [Serializable] internal class PersistentCall { public Object target; public MethodInfo method; }
+        internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
         public void Invoke()
         {
+            foreach (PersistentCall p in m_PersistentCalls.ToArray()) if (p.target != null) p.method.Invoke(p.target, BindingFlags.DoNotWrapExceptions, null, null, null);
             // A copy, so a listener may add or remove listeners while the event runs.
             foreach (UnityAction call in calls.ToArray()) call();
         }
@@ -36,6 +44,20 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in calls.ToArray()) call(arg0);
+        }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    using UnityEngine.Events;
+
+    public static class UnityEventTools
+    {
+        // As in the editor: the call's target (a UnityEngine.Object) and method become a persistent call.
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
+        {
+            unityEvent.m_PersistentCalls.Add(new UnityEvent.PersistentCall { target = (UnityEngine.Object)call.Target, method = call.Method });
         }
     }
 }
