@@ -118,6 +118,7 @@ public static class CampScene
 		AudioSource crackle = go.AddComponent<AudioSource> ();
 		crackle.clip = Kit.Clip ("FireCrackle", 4);
 		crackle.playOnAwake = true;
+		crackle.loop = true;
 		go.AddComponent<AudioController> ().type = AudioController.SoundType.FX;
 		FireController fire = go.AddComponent<FireController> ();
 		fire.logs = new SpriteRenderer[3];
