@@ -237,7 +237,8 @@ public class GameHost
 		return p.x > -64 && p.y > -64 && p.x < Screen.width + 64 && p.y < Screen.height + 64;
 	}
 
-	// A text picture of what shows: each active object with an enabled renderer or UI graphic.
+	// A text picture of what shows: each active object with an enabled renderer or UI graphic (not wholly
+	// transparent), or a sound playing.
 	public static string Picture ()
 	{
 		StringBuilder sb = new StringBuilder ();
@@ -262,7 +263,7 @@ public class GameHost
 				text = tm.text;
 			}
 			Graphic g = go.GetComponent<Graphic> ();
-			if (g != null && g.enabled) {
+			if (g != null && g.enabled && g.color.a > 0) {
 				Canvas c = go.GetComponentInParent<Canvas> ();
 				if (c == null || c.enabled) {
 					shows = true;
@@ -276,6 +277,10 @@ public class GameHost
 					}
 				}
 			}
+			// the sound it plays (muted ones are not heard)
+			AudioSource a = go.GetComponent<AudioSource> ();
+			string sound = a != null && a.isPlaying && !a.mute && a.clip != null ? a.clip.name + " vol " + a.volume.ToString ("0.##", Inv) : null;
+			shows |= sound != null;
 			if (!shows) {
 				continue;
 			}
@@ -286,6 +291,9 @@ public class GameHost
 			}
 			if (!string.IsNullOrEmpty (text)) {
 				sb.Append (" text=\"").Append (text.Replace ("\n", "\\n")).Append ("\"");
+			}
+			if (sound != null) {
+				sb.Append (" sound=").Append (sound);
 			}
 			sb.AppendLine ();
 		}
