@@ -169,7 +169,7 @@ public static class CampHud
 
 		// slots 0-8 bag (equip keys 1-9), 9-10 wearable shelves, 11-13 satchel, 14-25 nearest storage, 26-28 crafting
 		hud.inventorySlots = new Transform[29];
-		GameObject bag = Background ("BagBackground", h, 2.2f, 0.5f, 2.8f, 3.2f);
+		GameObject bag = Background ("BagBackground", h, 2.2f, 0.85f, 2.8f, 3.9f);
 		for (int i = 0; i < 9; i++) {
 			hud.inventorySlots [i] = Slot ("InventorySlot" + i, h, 1.4f + 0.8f * (i % 3), 1.7f - 0.8f * (i / 3));
 		}
@@ -201,16 +201,16 @@ public static class CampHud
 			hud.inventorySlots [i] = Slot ("InventorySlot" + i, h, -4.2f + 0.8f * (k % 4), 1.7f - 0.8f * (k / 4));
 		}
 
-		GameObject craft = Background ("CraftBackground", h, 2.6f, 2.9f, 3.6f, 1.0f);
+		GameObject craft = Background ("CraftBackground", h, 2.6f, 3.25f, 3.6f, 0.9f);
 		for (int i = 26; i < 29; i++) {
-			hud.inventorySlots [i] = Slot ("InventorySlot" + i, h, 1.4f + 0.8f * (i - 26), 2.9f);
+			hud.inventorySlots [i] = Slot ("InventorySlot" + i, h, 1.4f + 0.8f * (i - 26), 3.25f);
 		}
 		hud.bagBackgrounds = new Transform[] { bag.transform };
 		hud.campBackgrounds = new Transform[] { camp.transform };
 		hud.craftBackgrounds = new Transform[] { craft.transform };
 
 		// the crafting output: clicked through the item mask (layer 8) by its tag
-		GameObject output = Kit.Obj ("CraftingOutput", h, 4.0f, 2.9f);
+		GameObject output = Kit.Obj ("CraftingOutput", h, 4.0f, 3.25f);
 		output.tag = "CraftingItem";
 		output.layer = ItemLayer;
 		Kit.Renderer (output, null, "HUD").sortingOrder = 3;
@@ -221,8 +221,9 @@ public static class CampHud
 		crafting.recipes = Recipes ();
 		hud.craftingController = crafting;
 
-		// the button that opens the crafting row (also the "CraftingMenu" collider button)
-		GameObject craftButton = Kit.Obj ("CraftingButton", h, 2.2f, 2.7f);
+		// the button that opens the crafting row (also the "CraftingMenu" collider button), on the bag's top edge:
+		// an item carried over it is still over the bag (HUDController.startDrag closes the bag off it)
+		GameObject craftButton = Kit.Obj ("CraftingButton", h, 2.2f, 2.5f);
 		craftButton.tag = "CraftingButton";
 		Kit.Renderer (craftButton, "CraftingButton", "HUD").enabled = false;
 		Trigger (craftButton, 1.2f, 0.5f).enabled = false;
