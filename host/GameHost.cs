@@ -257,7 +257,7 @@ public class GameHost
 				}
 			}
 			TextMesh tm = go.GetComponent<TextMesh> ();
-			if (tm != null && InView (go)) {
+			if (tm != null && InView (go) && (r == null || r.enabled)) {
 				shows = true;
 				text = tm.text;
 			}
