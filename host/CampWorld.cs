@@ -394,12 +394,14 @@ public static class CampWorld
 
 	static void Snare ()
 	{
-		GameObject go = P ("Snare", "SnareUnset", "GroundObjects");
+		// a snare is set down set (nothing in the code sets one; a sprung one stays unset until picked up)
+		GameObject go = P ("Snare", "SnareSet", "GroundObjects");
 		Circle (go, 0.4f, true);
 		PlaceablePickup pp = go.AddComponent<PlaceablePickup> ();
 		pp.item = new InventoryItem (InventoryItem.Item.Snare, 1);
 		SnareController sc = go.AddComponent<SnareController> ();
 		sc.sprites = new Sprite[] { Kit.Sprite ("SnareUnset"), Kit.Sprite ("SnareSet") };
+		sc.state = SnareController.SnareState.Set;
 		Shadow (go);
 	}
 

@@ -17,6 +17,7 @@ public class CreateTrackController : MonoBehaviour {
 
 	void Start () {
 		lastPosition = transform.position;
+		unusedTracks.RemoveAll(t => t == null);
 		
 		lake = LakeController.getInstance();
 	}
