@@ -291,7 +291,7 @@ public class BearController : MonoBehaviour
                 if (maulPlayer == 0)
                 {
                     // Attack Player
-                    SoundController.instance.triggerBearAttack();
+                    SoundController.instance.triggerBearRetreat();
                     while (Vector2.Distance((Vector2)player.transform.position, (Vector2)transform.position) < playerStopRoarDistance * 2f)
                     {
                         Vector2 dirToPlayer = (v3To2(player.transform.position) - v3To2(transform.position)).normalized;
