@@ -32,6 +32,6 @@ public class AnimalTests
 		host.Until (Camp.ArrivalShown, 20);
 		host.Run ("ui ContinueButton", "frames 2", "axis Horizontal 1", "wait 1", "axis Horizontal 0");
 		Assert.InRange (Shown ("PlayerTrack").Length, 3, 6);
-		Assert.DoesNotContain ("ERROR", global::Play.Log.ToString ());
+		global::Play.NoErrors ();
 	}
 }

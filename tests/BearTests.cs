@@ -79,7 +79,7 @@ public class BearTests
 		// the trap broken into its parts, the pebbles and the satchel's sticks scattered (a fifth of the pieces lost)
 		Assert.Subset (new HashSet<InventoryItem.Item> { InventoryItem.Item.BigRock, InventoryItem.Item.Stick, InventoryItem.Item.Pebble, InventoryItem.Item.Nothing }, new HashSet<InventoryItem.Item> (dropped));
 		Assert.InRange (dropped.Count (i => i == InventoryItem.Item.Pebble), 1, 5);
-		Assert.DoesNotContain ("ERROR", global::Play.Log.ToString ());
+		global::Play.NoErrors ();
 	}
 
 	[Fact]
@@ -107,6 +107,6 @@ public class BearTests
 		host.Run ("wait 3");
 		Assert.False (SoundController.instance.getIsGrowlingSound ());
 		Assert.Empty (Object.FindObjectsOfType<GrowlSound> ());
-		Assert.DoesNotContain ("ERROR", global::Play.Log.ToString ());
+		global::Play.NoErrors ();
 	}
 }

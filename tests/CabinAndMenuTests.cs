@@ -59,7 +59,7 @@ public class CabinAndMenuTests
 		Assert.True (day.night);
 		Assert.Equal (9, day.dayNumber);
 		Assert.Equal ("Day 10", Play.Find ("Line1").GetComponent<Text> ().text);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -120,6 +120,6 @@ public class CabinAndMenuTests
 		host.Run ("ui MenuItem6");
 		Assert.True (host.quit);
 		Assert.Equal (6, DayNightTests.OnDisk ().dayNumber);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

@@ -41,7 +41,7 @@ public class CraftingTests
 		Assert.False (hud.open);
 		Assert.Equal (Item.Nothing, hud.craftingSlots [1].item);
 		Assert.Equal (Item.Stick, hud.items [3].item);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -72,7 +72,7 @@ public class CraftingTests
 			Assert.True (Play.Find ("Satchel").GetComponent<SpriteRenderer> ().enabled);
 			InventoryTests.Drag (host, "InventorySlot0", "InventorySlot12");
 			Assert.Equal (Item.Axe, hud.items [12].item);
-			Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+			Play.NoErrors ();
 		} finally {
 			IAP.reset ();
 		}

@@ -116,7 +116,7 @@ public class DayNightTests
 		Assert.Contains ("A Fire Would Be Nice To Stay Warm", WakeUp (host, 0));
 		Assert.Equal (30, day.fatigue.getValue (), 1);
 		Assert.True (day.playerController.canControl);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -233,6 +233,6 @@ public class DayNightTests
 		host.Until (() => Application.loadedLevelName == "MainMenu", 5);
 		Assert.Empty (SaveContainer.getSaves ());
 		Assert.Empty (Directory.GetFiles (Application.persistentDataPath, "save*"));
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

@@ -96,7 +96,7 @@ public class FishingTests
 		Assert.Equal (1, Count (Trout));
 		Assert.True (fish == null);
 		Assert.False (HUDController.instance.performingAction);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -187,7 +187,7 @@ public class FishingTests
 		ObjectSpawner.instance.changeSeason (SeasonObject.Season.Summer);
 		host.Run ("frames 2");
 		Assert.True (hole == null);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	static GameHost AtIceHole ()
@@ -225,7 +225,7 @@ public class FishingTests
 		Assert.Equal (0, Count (Trout));
 		host.Run ("wait 2.2");
 		Assert.Equal (1, Count (Trout));
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]

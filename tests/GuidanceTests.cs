@@ -53,7 +53,7 @@ public class TutorialTests
 		host.Run ("click DroppedStick", "wait 1");
 		Assert.Equal (1, OMOPlayerPrefs.GetInt ("TutorialTrap", 0));
 		Assert.Equal ("Find Three Sticks", Text ("TutorialTextRight"));
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }
 
@@ -78,6 +78,6 @@ public class NudgeTests
 		// shown for its length (4 s), then not again though hunger stays low
 		host.Run ("wait 5");
 		Assert.Equal (0f, thought.color.a);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

@@ -31,6 +31,6 @@ public class HuntingTests
 		Assert.Equal (PlayerController.Direction.Left, hud.playerController.lastDir);
 		Assert.Equal (1, hud.items [3].total);
 		Assert.Equal (new[] { InventoryItem.Item.RawRabbit, InventoryItem.Item.Pebble }, CampSave.Dropped ());
-		Assert.DoesNotContain ("ERROR", global::Play.Log.ToString ());
+		global::Play.NoErrors ();
 	}
 }

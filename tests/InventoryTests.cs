@@ -82,7 +82,7 @@ public class InventoryTests
 		host.Until (() => dropped == null, 5);
 		Assert.Equal (Item.EnergyBar, hud.items [1].item);
 		Assert.True (Vector3.Distance (Play.Find ("Player").transform.position, ground) < 0.5f);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -105,7 +105,7 @@ public class InventoryTests
 		host.Run ("click " + At (sticks), "wait 3");
 		Assert.Equal (3, hud.items [3].total);
 		Assert.DoesNotContain (Object.FindObjectsOfType<InventoryItemIndex> (), i => i.item.item == Item.Stick);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -135,6 +135,6 @@ public class InventoryTests
 		Assert.Equal ("InvalidEquip", hud.rightEquipInvalidRenderer.sprite.name);
 		host.Run ("mouseup InventorySlot10", "frames 2");
 		Assert.Equal (Item.Nothing, hud.items [10].item);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

@@ -71,6 +71,6 @@ public class JournalTests
 		Assert.Equal (1, OMOPlayerPrefs.GetInt ("RedFox", 0));
 		Assert.Equal ("Red Fox Added To Your Journal!", Text ("JournalDiscoverText"));
 		Assert.DoesNotContain (Object.FindObjectsOfType<JournalPlayerCanSee> (), s => s.seeObject == JournalItem.CanSeeObject.Fox);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

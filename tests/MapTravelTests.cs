@@ -46,7 +46,7 @@ public class MapTravelTests
 		Assert.Equal (1, MapMapController.getCurrentCampId ());
 		SaveContainer save = Assert.Single (SaveContainer.getSaves ());
 		Assert.NotNull (save.getCampId ("Woodland"));
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -76,7 +76,7 @@ public class MapTravelTests
 		InputController.setInput (InputController.InputType.Controller);
 		host.Run ("frames 2", "button OSX0B 1", "button OSX0B 0");
 		Assert.False (MapMapController.getOpen ());
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -118,6 +118,6 @@ public class MapTravelTests
 		LineRenderer trail = Play.Find ("MapTrail0").GetComponent<LineRenderer> ();
 		host.Until (() => !trail.GetComponent<CreateDottedLine> ().traveling, 5);
 		Assert.InRange (trail.positionCount, 35, 41);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

@@ -22,7 +22,7 @@ public class NewGameTests
 		Assert.Equal (1, Object.FindObjectOfType<PlayerController> ().gender);
 		Assert.True (Object.FindObjectsOfType<TreeController> ().Length > 10);
 		Assert.Single (SaveContainer.getSaves ());
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }
 

@@ -24,6 +24,7 @@ public static class Play
 
 	public static GameHost Host (bool start = true, string dir = null)
 	{
+		Engine.Reset (); // the last test's objects go first, with the statics their OnDestroy reads
 		ResetStatics ();
 		IAP.reset ();
 		Log = new StringWriter ();
@@ -79,6 +80,14 @@ public static class Play
 		foreach (string c in commands) {
 			host.Command (c);
 		}
+	}
+
+	// The game logged no exception; else the failure shows the first one.
+	public static void NoErrors ()
+	{
+		string text = Log.ToString ();
+		int at = text.IndexOf ("ERROR");
+		Xunit.Assert.True (at < 0, at < 0 ? "" : text.Substring (at, Math.Min (1500, text.Length - at)));
 	}
 
 	public static GameObject Find (string name)

@@ -53,7 +53,7 @@ public class SaveTests
 		Assert.Equal ("", string.Join (", ", loaded.Keys.Except (world.Keys)));
 		Assert.Single (Object.FindObjectsOfType<ExtraInventoryController> (), e => e.GetComponent<SpriteRenderer> () == null);
 		Assert.Single (SaveContainer.getSaves ());
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]

@@ -61,7 +61,7 @@ public class SoundTests
 		Time.timeScale = 1;
 		Assert.StartsWith ("WoodlandSong", music.clip.name);
 		Assert.True (music.isPlaying);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	// A bear in range brings its music; its roar growls; when it leaves, the retreat music and the
@@ -90,6 +90,6 @@ public class SoundTests
 		host.Until (() => !SoundController.instance.getIsGrowlingSound (), 5);
 		host.Run ("wait 5");
 		Assert.Null (Playing ("GrowlSound(Clone)"));
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

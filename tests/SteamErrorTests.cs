@@ -14,6 +14,6 @@ public class SteamErrorTests
 		Assert.Equal ("This version\\nof the game is\\nno longer valid", Play.Find ("SteamErrorMenu").GetComponent<TextMesh> ().text.Replace ("\n", "\\n"));
 		host.Run ("click ExitButton");
 		Assert.True (host.quit);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

@@ -48,7 +48,7 @@ public class TrapTests
 		host.Run ("wait 0.3", "mouse InventorySlot0", "frames 1", "mouseup", "frames 2");
 		Assert.True (trap == null);
 		Assert.Equal (InventoryItem.Item.Trap, hud.items [0].item);
-		Assert.DoesNotContain ("ERROR", global::Play.Log.ToString ());
+		global::Play.NoErrors ();
 	}
 
 	static InventoryItem.Item[] LootBeside (float x, float y)
@@ -87,7 +87,7 @@ public class TrapTests
 		host.Run ("click " + CampSave.At (9, 0), "wait 1.5");
 		Assert.Empty (LootBeside (9, 0));
 		Assert.All (traps.Where (t => t != berries), t => Assert.Equal ("UnsetTrap", t.tag));
-		Assert.DoesNotContain ("ERROR", global::Play.Log.ToString ());
+		global::Play.NoErrors ();
 	}
 
 	[Fact]
@@ -114,6 +114,6 @@ public class TrapTests
 		host.Run ("mousedown " + CampSave.At (-2.5f, -1.75f), "frames 1", "mouse InventorySlot0", "frames 1", "mouseup", "frames 2");
 		Assert.True (snare == null);
 		Assert.Equal (InventoryItem.Item.Snare, hud.items [0].item);
-		Assert.DoesNotContain ("ERROR", global::Play.Log.ToString ());
+		global::Play.NoErrors ();
 	}
 }

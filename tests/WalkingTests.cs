@@ -60,7 +60,7 @@ public class WalkingTests
 		Assert.True (MainMenuController.instance.isMenuOpen ());
 		host.Run ("axis Vertical 1", "wait 0.5");
 		Assert.True (player.position.x < -1.8f && player.position.y == 0);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -87,7 +87,7 @@ public class WalkingTests
 		Assert.True (HUDController.instance.open);
 		Assert.False (Play.Find ("Dpad").GetComponent<SpriteRenderer> ().enabled);
 		Assert.False (Play.Find ("DpadStick").GetComponent<Collider2D> ().enabled);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -134,7 +134,7 @@ public class WalkingTests
 		Assert.True (MainMenuController.instance.isMenuOpen ());
 		host.Run ("button OSX0B 1", "button OSX0B 0", "frames 1");
 		Assert.False (MainMenuController.instance.isMenuOpen ());
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -152,6 +152,6 @@ public class WalkingTests
 		Assert.Equal (InputController.InputType.MouseKeyboard, InputController.getInput ());
 		host.Run ("ui ContinueButton", "wait 0.5", "axis Horizontal 1", "wait 1");
 		Assert.True (Play.Find ("Player").transform.position.x > 1.8f);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }
