@@ -27,7 +27,7 @@ public class EatingTests
 		Assert.Equal (0, Forage.Count (InventoryItem.Item.CookedRabbit));
 		host.Run ("frames 1");
 		Assert.False (Shows ("Eating"));
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -66,6 +66,6 @@ public class EatingTests
 		host.Run ("frames 1");
 		Assert.True (Shows ("Weight"));
 		Assert.True (Shows ("Cold"));
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

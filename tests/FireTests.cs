@@ -61,7 +61,7 @@ public class FireTests
 		}
 		Assert.InRange (fire.totalLogs, 2, fire.maxLogs);
 		Assert.Equal (1, Forage.Count (InventoryItem.Item.Log));
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -95,6 +95,6 @@ public class FireTests
 		Vector3 beside = fire.transform.position + new Vector3 (fire.GetComponent<Collider2D> ().bounds.extents.x, 0, 0);
 		InventoryItem.Item[] cooked = Object.FindObjectsOfType<InventoryItemIndex> ().Where (d => d.tag == "DroppedItem" && d.transform.position == beside).Select (d => d.item.item).OrderBy (i => i).ToArray ();
 		Assert.Equal (new[] { InventoryItem.Item.CookedRabbit, InventoryItem.Item.CookedFish }.OrderBy (i => i), cooked);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }

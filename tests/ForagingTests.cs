@@ -83,7 +83,7 @@ public class ForagingTests
 		// the tree's fatigue (4), and a little for the walk there
 		float spent = energy - DayController.instance.fatigue.getValue ();
 		Assert.InRange (spent, tree.fatigue, tree.fatigue + 0.5f);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 
 	[Fact]
@@ -140,6 +140,6 @@ public class ForagingTests
 		Assert.Equal (2, Forage.Count (InventoryItem.Item.Pebble));
 		PlaceablePickup worm = Object.FindObjectsOfType<PlaceablePickup> ().Single (p => p.item.item == InventoryItem.Item.EarthWorm);
 		Assert.Equal (summerRock, worm.transform.position);
-		Assert.DoesNotContain ("ERROR", Play.Log.ToString ());
+		Play.NoErrors ();
 	}
 }
