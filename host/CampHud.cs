@@ -401,6 +401,7 @@ public static class CampHud
 	}
 
 	// The fishing pole poses per facing: rest, light, strong and breaking tension (stress below 100/300/600/1001).
+	// The rod's tip is held out before the survivor: below when facing the camera, above when facing away or aside.
 	static CastGroup[] CastGroups (string who, Transform player)
 	{
 		PlayerController.Direction[] dirs = {
@@ -414,6 +415,7 @@ public static class CampHud
 			g.directions = new PlayerController.Direction[] { dirs [d] };
 			g.castInfos = new CastInfo[stress.Length];
 			float side = dirs [d] == PlayerController.Direction.Left ? -1 : dirs [d] == PlayerController.Direction.Right ? 1 : 0.3f;
+			float up = dirs [d] == PlayerController.Direction.Forward ? -1 : 1;
 			for (int i = 0; i < stress.Length; i++) {
 				CastInfo c = new CastInfo ();
 				c.stressLevel = stress [i];
@@ -423,7 +425,7 @@ public static class CampHud
 				string point = "CastPoint" + dirs [d] + i;
 				Transform t = player.Find (point);
 				if (t == null) {
-					t = Kit.Obj (point, player, side * (0.9f - 0.1f * i), 1.2f - 0.15f * i).transform;
+					t = Kit.Obj (point, player, side * (0.9f - 0.1f * i), up * (1.2f - 0.15f * i)).transform;
 				}
 				c.castPoint = t;
 				g.castInfos [i] = c;

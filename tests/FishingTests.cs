@@ -91,6 +91,10 @@ public class FishingTests
 		Assert.True (Bobber ().hookSet);
 		host.Until (() => Bobber ().outOfWater, 5);
 		Assert.Equal (0, Count (Trout));
+		// the trophy: the fish shows out of the water at the rod's tip
+		host.Run ("frames 1");
+		Assert.True (fish.affectedSprites [0].enabled);
+		Assert.StartsWith ("FishAboveWater", fish.affectedSprites [0].sprite.name);
 		host.Until (() => Bobber () == null, 4);
 		host.Run ("mouseup", "frames 3");
 		Assert.Equal (1, Count (Trout));
