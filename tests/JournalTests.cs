@@ -73,4 +73,25 @@ public class JournalTests
 		Assert.DoesNotContain (Object.FindObjectsOfType<JournalPlayerCanSee> (), s => s.seeObject == JournalItem.CanSeeObject.Fox);
 		Play.NoErrors ();
 	}
+
+	// With a gamepad (the input type a previous run stored), a found entry's details step with the D-pad and the
+	// left stick.
+	[Fact]
+	public void APadStepsThroughTheFoundEntriesWithItsDpadAndStick ()
+	{
+		GameHost host = Play.Host (false);
+		OMOPlayerPrefs.SetInt ("InputType", 2);
+		host.Run ("joystick Wireless_Controller");
+		host.Start ();
+		Camp.NewGame (host);
+		OMOPlayerPrefs.SetInt ("Stick", 1); // (set up: two entries found)
+		OMOPlayerPrefs.SetInt ("Log", 1);
+		host.Run ("button OSX0RM 1", "button OSX0RM 0", "frames 1", "ui MenuItem1", "ui JournalItems", "ui JournalCell2");
+		Assert.Equal ("Stick", Text ("JournalTitle"));
+		host.Run ("button OSX0DR 1", "button OSX0DR 0");
+		Assert.Equal ("Log", Text ("JournalTitle"));
+		host.Run ("axis OSX0LAX -1", "frames 1", "axis OSX0LAX 0");
+		Assert.Equal ("Stick", Text ("JournalTitle"));
+		Play.NoErrors ();
+	}
 }

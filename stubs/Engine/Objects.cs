@@ -134,6 +134,8 @@ namespace UnityEngine
             }
             else components.Add(c);
             Engine.Register(c);
+            // a UI component (UnityEngine.UI) lives on a RectTransform
+            if (type.Namespace == "UnityEngine.UI" && !(_transform is RectTransform)) AddComponentInternal(typeof(RectTransform));
             return c;
         }
 
