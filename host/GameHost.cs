@@ -169,6 +169,11 @@ public class GameHost
 		case "screen":
 			Console.Out.Write (Picture ());
 			break;
+		case "invalidversion":
+			// what the Steam client (not here) would report: the game's SteamDetails takes it to the error screen
+			UnityEngine.Object.FindObjectOfType<SteamDetails> ().setInvalidVersion (string.Join (" ", a.Skip (1)));
+			Frame ();
+			break;
 		case "quit":
 			Application.Quit ();
 			break;

@@ -7,9 +7,7 @@ public class SteamErrorTests
 	public void AnInvalidVersionShowsTheWrappedMessageAndExitQuits ()
 	{
 		GameHost host = Play.Host ();
-		host.Run ("wait 1");
-		Object.FindObjectOfType<SteamDetails> ().setInvalidVersion ("This version of the game is no longer valid");
-		host.Run ("wait 0.5");
+		host.Run ("wait 1", "invalidversion This version of the game is no longer valid", "wait 0.5");
 		Assert.Equal ("SteamError", Application.loadedLevelName);
 		Assert.Equal ("This version\\nof the game is\\nno longer valid", Play.Find ("SteamErrorMenu").GetComponent<TextMesh> ().text.Replace ("\n", "\\n"));
 		host.Run ("click ExitButton");
