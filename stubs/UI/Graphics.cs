@@ -10,13 +10,12 @@ namespace UnityEngine.UI
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 
-        // The GameObject's RectTransform; one is added (replacing the plain Transform) if it has none.
+        // The GameObject's RectTransform (a UI component's object always has one).
         public RectTransform rectTransform
         {
             get
             {
                 if (m_RectTransform == null) m_RectTransform = GetComponent<RectTransform>();
-                if (m_RectTransform == null) m_RectTransform = gameObject.AddComponent<RectTransform>();
                 return m_RectTransform;
             }
         }
