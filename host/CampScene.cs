@@ -351,13 +351,7 @@ public static class CampScene
 		menu.mainMenuCanvas = main;
 		Kit.Image ("MainMenuBackground", main.transform, 0, 0, "MenuBackground");
 		string[] items = { "Save", "Journal", "Map", "Main Menu", "How To Play", "Settings", "Save & Quit" };
-		GameObject[] menuButtons = new GameObject[items.Length];
-		for (int i = 0; i < items.Length; i++) {
-			int id = i;
-			Button b = Kit.Button ("MenuItem" + i, main.transform, 0, 180 - 60 * i, () => menu.selectedMenuItem (id));
-			Kit.Text ("MenuItem" + i + "Label", b.transform, 0, 0, items [i]);
-			menuButtons [i] = b.gameObject;
-		}
+		GameObject[] menuButtons = ItemButtons ("MenuItem", main.transform, 180, items, menu.selectedMenuItem);
 		menu.journalButtonObject = menuButtons [1];
 		menu.mainMenuBackButton = Kit.Button ("MainMenuBackButton", main.transform, -540, 290, menu.closeAllMenu).gameObject;
 
@@ -366,13 +360,7 @@ public static class CampScene
 		menu.cabinMenuCanvas = cabin;
 		Kit.Image ("CabinMenuBackground", cabin.transform, 0, 0, "MenuBackground");
 		string[] cabinItems = { "Close", "Sleep", "Map", "Save" };
-		GameObject[] cabinButtons = new GameObject[cabinItems.Length];
-		for (int i = 0; i < cabinItems.Length; i++) {
-			int id = i;
-			Button b = Kit.Button ("CabinItem" + i, cabin.transform, 0, 90 - 60 * i, () => menu.selectedCabinItem (id));
-			Kit.Text ("CabinItem" + i + "Label", b.transform, 0, 0, cabinItems [i]);
-			cabinButtons [i] = b.gameObject;
-		}
+		GameObject[] cabinButtons = ItemButtons ("CabinItem", cabin.transform, 90, cabinItems, menu.selectedCabinItem);
 		menu.cabinFirstSelect = cabinButtons [1];
 		menu.cabinSleepEarly = cabinButtons [1];
 		menu.cabinBackButton = Kit.Button ("CabinBackButton", cabin.transform, -540, 290, () => menu.selectedCabinItem (0)).gameObject;
@@ -460,6 +448,19 @@ public static class CampScene
 		menu.journalEqualSprite = Kit.Sprite ("JournalEqual");
 
 		menu.journalItems = JournalEntries ();
+	}
+
+	// A column of labelled buttons NAME0, NAME1… from the top down; each passes its index to the menu's handler.
+	static GameObject[] ItemButtons (string name, Transform panel, float top, string[] labels, System.Action<int> selected)
+	{
+		GameObject[] buttons = new GameObject[labels.Length];
+		for (int i = 0; i < labels.Length; i++) {
+			int id = i;
+			Button b = Kit.Button (name + i, panel, 0, top - 60 * i, () => selected (id));
+			Kit.Text (name + i + "Label", b.transform, 0, 0, labels [i]);
+			buttons [i] = b.gameObject;
+		}
+		return buttons;
 	}
 
 	static Transform JournalRow (Transform holder)
