@@ -79,11 +79,7 @@ public class JournalTests
 	[Fact]
 	public void APadStepsThroughTheFoundEntriesWithItsDpadAndStick ()
 	{
-		GameHost host = Play.Host (false);
-		OMOPlayerPrefs.SetInt ("InputType", 2);
-		host.Run ("joystick Wireless_Controller");
-		host.Start ();
-		Camp.NewGame (host);
+		GameHost host = Camp.NewGame ("ui PressEnter", 2, "Wireless_Controller");
 		OMOPlayerPrefs.SetInt ("Stick", 1); // (set up: two entries found)
 		OMOPlayerPrefs.SetInt ("Log", 1);
 		host.Run ("button OSX0RM 1", "button OSX0RM 0", "frames 1", "ui MenuItem1", "ui JournalItems", "ui JournalCell2");

@@ -132,4 +132,19 @@ public static class Camp
 		host.Until (() => !DayController.instance.night, 5);
 		return host;
 	}
+
+	// The title left by `start`, a new game through the intro to the survivor in control; the input type
+	// stored by a previous run and the pads connected are given before the title starts.
+	public static GameHost NewGame (string start, int storedInput = 0, string pads = "")
+	{
+		GameHost host = Play.Host (false);
+		OMOPlayerPrefs.SetInt ("InputType", storedInput);
+		host.Run ("joystick " + pads);
+		host.Start ();
+		host.Run ("wait 14", start, "wait 1", "ui NewGameButton", "ui MaleButton");
+		host.Until (ArrivalShown, 40);
+		host.Run ("ui ContinueButton");
+		host.Until (() => !DayController.instance.night, 5);
+		return host;
+	}
 }

@@ -23,21 +23,6 @@ public class WalkingTests
 		Assert.InRange (energyBefore - Energy (), expected * 0.9f, expected * 1.1f);
 	}
 
-	// The title left by `start`, a new game through the intro to the survivor in control; the input type
-	// stored by a previous run and the pads connected are given before the title starts.
-	static GameHost NewGame (string start, int storedInput = 0, string pads = "")
-	{
-		GameHost host = Play.Host (false);
-		OMOPlayerPrefs.SetInt ("InputType", storedInput);
-		host.Run ("joystick " + pads);
-		host.Start ();
-		host.Run ("wait 14", start, "wait 1", "ui NewGameButton", "ui MaleButton");
-		host.Until (Camp.ArrivalShown, 40);
-		host.Run ("ui ContinueButton");
-		host.Until (() => !DayController.instance.night, 5);
-		return host;
-	}
-
 	[Fact]
 	public void KeyboardWalksWithTheWalkSpritesClosesTheInventoryAndEscapeOpensTheMenu ()
 	{
@@ -66,7 +51,7 @@ public class WalkingTests
 	[Fact]
 	public void TheTouchStickWalksShowsOnlyWithTheInventoryClosedAndADoubleTapIsTheSecondaryPointer ()
 	{
-		GameHost host = NewGame ("tap 640 360");
+		GameHost host = Camp.NewGame ("tap 640 360");
 		Assert.Equal (InputController.InputType.Touch, InputController.getInput ());
 		Transform player = Play.Find ("Player").transform;
 		Assert.True (Play.Find ("Dpad").GetComponent<SpriteRenderer> ().enabled);
@@ -93,7 +78,7 @@ public class WalkingTests
 	[Fact]
 	public void ThePadFoundByItsNameWalksAndItsCursorActInventoryMenuAndEquipButtonsWork ()
 	{
-		GameHost host = NewGame ("ui PressEnter", 2, "Wireless_Controller");
+		GameHost host = Camp.NewGame ("ui PressEnter", 2, "Wireless_Controller");
 		Assert.Equal (InputController.InputType.Controller, InputController.getInput ());
 		InputController input = InputController.instance;
 		Assert.Equal (new Vector2 (640, 360), input.displayInput.point);
