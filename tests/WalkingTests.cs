@@ -33,17 +33,17 @@ public class WalkingTests
 		Assert.True (HUDController.instance.open);
 
 		float energy = Energy ();
-		host.Run ("axis Horizontal -1", "wait 1");
+		host.Run ("hold LeftArrow", "wait 1");
 		Assert.False (HUDController.instance.open);
 		Assert.StartsWith ("MaleWalkSide", PlayerSprite ());
 		Assert.Equal (180, Play.Find ("PlayerSprite").transform.eulerAngles.y, 1);
-		host.Run ("axis Horizontal 0", "frames 2");
+		host.Run ("release LeftArrow", "frames 2");
 		Assert.True (player.position.x < -1.8f);
 		AssertWalkCost (energy, -player.position.x);
 
 		host.Run ("press Escape");
 		Assert.True (MainMenuController.instance.isMenuOpen ());
-		host.Run ("axis Vertical 1", "wait 0.5");
+		host.Run ("hold W", "wait 0.5");
 		Assert.True (player.position.x < -1.8f && player.position.y == 0);
 		Play.NoErrors ();
 	}

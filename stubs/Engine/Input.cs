@@ -49,7 +49,11 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-        public static float GetAxis(string axisName) => axisName != null && axes.TryGetValue(axisName, out float v) ? v : 0f;
+        // An axis set by the host, else the default Input Manager's keys: arrows and A/D, W/S.
+        public static float GetAxis(string axisName) => axisName != null && axes.TryGetValue(axisName, out float v) && v != 0 ? v
+            : axisName == "Horizontal" ? KeyAxis(KeyCode.RightArrow, KeyCode.D) - KeyAxis(KeyCode.LeftArrow, KeyCode.A)
+            : axisName == "Vertical" ? KeyAxis(KeyCode.UpArrow, KeyCode.W) - KeyAxis(KeyCode.DownArrow, KeyCode.S) : 0f;
+        static float KeyAxis(KeyCode arrow, KeyCode letter) => GetKey(arrow) || GetKey(letter) ? 1f : 0f;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetButton(string buttonName) => buttonName != null && buttons.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => GetButton(buttonName) && !prevButtons.Contains(buttonName);
