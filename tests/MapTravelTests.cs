@@ -112,12 +112,19 @@ public class MapTravelTests
 		Assert.True (MapMapController.getOpen ());
 		Assert.Single (SaveContainer.getSaves ());
 
-		// no food, and 20 of bars for a trek of 30: the save goes, the line walks two thirds of the way
+		// no food, and 20 of bars for a trek of 30: the line walks two thirds of the way, and the camp reached
+		// shows the death by the way; its Continue deletes the save and goes to the title
 		host.Run ("ui MapCampWoodlandLake", "ui MapCampWoodlandLake", "ui TrekYes");
-		Assert.Empty (SaveContainer.getSaves ());
 		LineRenderer trail = Play.Find ("MapTrail0").GetComponent<LineRenderer> ();
 		host.Until (() => !trail.GetComponent<CreateDottedLine> ().traveling, 5);
 		Assert.InRange (trail.positionCount, 35, 41);
+		host.Until (() => Application.loadedLevelName == "WoodlandLake" && GameObject.Find ("ContinueButton") != null
+			&& Play.Find ("Line1").GetComponent<UnityEngine.UI.Text> ().text == "You did not have enough supplies", 10);
+		Assert.Equal ("You starved along the way", Play.Find ("Line2").GetComponent<UnityEngine.UI.Text> ().text);
+		Assert.Single (SaveContainer.getSaves ());
+		host.Run ("ui ContinueButton");
+		host.Until (() => Application.loadedLevelName == "MainMenu", 10);
+		Assert.Empty (SaveContainer.getSaves ());
 		Play.NoErrors ();
 	}
 }

@@ -281,7 +281,8 @@ public class MapMapController : MonoBehaviour {
                         }else {
                             Debug.Log("You are screwed: " + youHaveTotal);
                             amountOfWay = ((totalFoodEaten + youHaveTotal) / (trekTotal));
-                            DayController.instance.deleteGame();
+                            DayController.instance.fatigue.setValue(-1);
+                            DayController.instance.saveGame();
                         }
                     }
                     else
