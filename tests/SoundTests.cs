@@ -64,6 +64,29 @@ public class SoundTests
 		Play.NoErrors ();
 	}
 
+	// "Main Menu" in the game restarts the playlist for the title: back in a camp, one playlist plays the track
+	// after the gap to its end (a second one faded it out after 4 s for the next).
+	[Fact]
+	public void AfterMainMenuInTheGameOnePlaylistPlaysEachTrackToItsEnd ()
+	{
+		GameHost host = Camp.NewGame ();
+		host.Run ("press Escape", "ui MenuItem3");
+		host.Until (() => Application.loadedLevelName == "MainMenu" && GameObject.Find ("ContinueButton") != null, 10);
+		host.Run ("ui ContinueButton", "ui ContinueSlot0", "ui PlayButton");
+		host.Until (Camp.ArrivalShown, 20);
+		host.Run ("ui ContinueButton");
+		AudioSource music = SoundController.instance.audioSource;
+		music.time = music.clip.length - 0.1f;
+		Time.timeScale = 10;
+		host.Run ("wait 2.1");
+		Time.timeScale = 1;
+		string track = music.clip.name;
+		host.Run ("wait 6");
+		Assert.Equal (track, music.clip.name);
+		Assert.True (music.time > 5);
+		Play.NoErrors ();
+	}
+
 	// A bear in range brings its music; its roar growls; when it leaves, the retreat music and the
 	// camp's playlist again, the growls ended.
 	[Fact]

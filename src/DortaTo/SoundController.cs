@@ -301,6 +301,7 @@ public class SoundController : MonoBehaviour
 		StopCoroutine ("playBearAttack");
 		StopCoroutine ("bearGrowls");
 		StopCoroutine ("loopBearMusic");
+		StopCoroutine ("playMusic");
 		retreating = false;
 		attacking = false;
 		audioSource.Stop ();
