@@ -74,6 +74,17 @@ public static class CampWorld
 		if (scene == "WoodlandLake") {
 			Lake ();
 		}
+		// the Woodland camp's food cache, beside the cabin, holds the parts nothing yields; a loaded camp brings its own back
+		if (scene == "Woodland") {
+			Transform cache = UnityEngine.Object.Instantiate (Prefab ("FoodCache"), new Vector3 (-3.5f, 0, 0), Quaternion.identity);
+			cache.parent = s.transform;
+			InventoryItem[] parts = Empty (12);
+			parts [0] = new InventoryItem (InventoryItem.Item.Thread, 3);
+			parts [1] = new InventoryItem (InventoryItem.Item.ArrowHead, 3);
+			parts [2] = new InventoryItem (InventoryItem.Item.FishingLure, 2);
+			cache.GetComponent<ExtraInventoryController> ().items = parts;
+			s.destoryIfALoad = new GameObject[] { cache.gameObject };
+		}
 		return s;
 	}
 

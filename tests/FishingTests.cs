@@ -82,9 +82,9 @@ public class FishingTests
 	[Fact]
 	public void ARodCastUsesAWormAndAHookedFishReeledInGivesARawTrout ()
 	{
-		GameHost host = AtLake (false, new SaveObject[0], (Pole, 1), (Worm, 2));
+		GameHost host = AtLake (false, new SaveObject[0], (Pole, 1), (Worm, 2), (Worm, 1));
 		FishController fish = CastAndBite (host, 12, -5.8f);
-		Assert.Equal (1, Count (Worm));
+		Assert.Equal (2, Count (Worm));
 		Assert.Equal ("BobberUnderWater", Bobber ().bobberSprite.GetComponent<SpriteRenderer> ().sprite.name);
 
 		host.Run ("mousedown");

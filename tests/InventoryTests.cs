@@ -60,7 +60,7 @@ public class InventoryTests
 		Assert.Equal (Item.Match, hud.items [4].item);
 
 		// the cabin's storage is near: its slots take the matches
-		ExtraInventoryController storage = Object.FindObjectOfType<ExtraInventoryController> ();
+		ExtraInventoryController storage = Play.Find ("CabinStorage").GetComponent<ExtraInventoryController> ();
 		Drag (host, "InventorySlot4", "InventorySlot14");
 		Assert.Equal (Item.Match, storage.items [0].item);
 		Assert.Equal (Item.Nothing, hud.items [4].item);

@@ -50,9 +50,10 @@ public class SpawnRuleTests
 
 		NoSpawnController[] zones = Object.FindObjectsOfType<NoSpawnController> ();
 		Assert.NotEmpty (zones);
-		// (flowers and rocks scatter up to patchSize around a patch's centre, which is what the rule checks)
+		// (flowers and rocks scatter up to patchSize around a patch's centre, which is what the rule checks; the scene
+		// places the food cache)
 		foreach (Transform obj in spawner.transform) {
-			if (obj.name.StartsWith ("Flower") || obj.name.StartsWith ("Rock") || obj.name.StartsWith ("FlintRock")) {
+			if (obj.name.StartsWith ("Flower") || obj.name.StartsWith ("Rock") || obj.name.StartsWith ("FlintRock") || obj.name.StartsWith ("FoodCache")) {
 				continue;
 			}
 			RaycastHit2D[] hits = Physics2D.RaycastAll (obj.position, Vector2.zero);

@@ -2014,6 +2014,7 @@ public class HUDController : MonoBehaviour
                         {
                             items[i] = new InventoryItem();
                         }
+                        break;
                     }
                 }
             }
@@ -2083,6 +2084,7 @@ public class HUDController : MonoBehaviour
                         {
                             items[i] = new InventoryItem();
                         }
+                        break;
                     }
                 }
                 if (onFireBow != null)
@@ -2149,6 +2151,7 @@ public class HUDController : MonoBehaviour
                 {
                     items[i] = new InventoryItem();
                 }
+                break;
             }
         }
 
