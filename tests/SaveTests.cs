@@ -52,7 +52,32 @@ public class SaveTests
 		Assert.Equal ("", string.Join (", ", world.Where (kv => !loaded.TryGetValue (kv.Key, out int n) || n != kv.Value).Select (kv => kv.Key + " " + kv.Value + "/" + (loaded.TryGetValue (kv.Key, out int m) ? m : 0))));
 		Assert.Equal ("", string.Join (", ", loaded.Keys.Except (world.Keys)));
 		Assert.Single (Object.FindObjectsOfType<ExtraInventoryController> (), e => e.GetComponent<SpriteRenderer> () == null);
+		Assert.Single (Object.FindObjectsOfType<ExtraInventoryController> (), e => e.name == "FoodCache(Clone)");
 		Assert.Single (SaveContainer.getSaves ());
+		Play.NoErrors ();
+	}
+
+	// What lay on the ground comes back where it lay, not dropped anew at the pointer: continued with a pad, whose
+	// pointer starts on the survivor, the energy bar is not taken as dropped on him
+	[Fact]
+	public void AnEnergyBarLeftOnTheGroundComesBackThereWhenContinuedWithAPad ()
+	{
+		GameHost host = Camp.NewGame ();
+		host.Run ("button Inventory 1", "button Inventory 0", "frames 1");
+		InventoryTests.Drag (host, "InventorySlot2", CampSave.At (1.2f, -1.2f));
+		host.Run ("press Escape", "ui MenuItem3", "quit");
+
+		host = Play.Host (false, Application.persistentDataPath);
+		OMOPlayerPrefs.SetInt ("InputType", 2);
+		host.Run ("joystick Wireless_Controller");
+		host.Start ();
+		host.Run ("wait 14", "ui PressEnter");
+		ContinueSave (host, 0);
+		host.Run ("ui ContinueButton", "wait 1");
+
+		Assert.Equal (new[] { InventoryItem.Item.Axe, InventoryItem.Item.Match, InventoryItem.Item.Nothing }, HUDController.instance.items.Take (3).Select (i => i.item));
+		Assert.Equal (new[] { InventoryItem.Item.EnergyBar }, CampSave.Dropped ());
+		Assert.InRange (Vector2.Distance (CampSave.Find<InventoryItemIndex> ("Item").transform.position, new Vector2 (1.2f, -1.2f)), 0, 0.1f);
 		Play.NoErrors ();
 	}
 

@@ -122,7 +122,7 @@ public class ObjectSpawner : MonoBehaviour {
 					fireController.onFire = saveCamp.onFire;
 					fireController.onEmbers = saveCamp.onEmbers;
 					for(int i = 0; i < saveCamp.droppedItems.Count;i++){
-						hudController.createDroppedItem(new InventoryItem((InventoryItem.Item)saveCamp.droppedItems[i].itemId,saveCamp.droppedItems[i].total),saveCamp.droppedItems[i].getPosition(),true,true);
+						hudController.createDroppedItem(new InventoryItem((InventoryItem.Item)saveCamp.droppedItems[i].itemId,saveCamp.droppedItems[i].total),saveCamp.droppedItems[i].getPosition(),true,false);
 					}
 					for(int i = 0; i < saveCamp.gridItems.Count;i++){
 						grid.Add(new Vector2(saveCamp.gridItems[i].x,saveCamp.gridItems[i].y));
