@@ -1,7 +1,7 @@
 // The world of a camp scene ("Woodland", "WoodlandLake", "Alpine", "Mountain"), built in code as the scene file
 // would hold it: the "ObjectSpawner" with its per-scene densities and every prefab it spawns (trees, bushes, animals,
-// rocks, flowers, traps…), the no-spawn zones around the cabin and, in the lake camp, the lake with its fish and
-// cattails. Prefab names are those DayController.getSaveContainer reads back (name minus "(Clone)").
+// rocks, flowers, traps…), the no-spawn zones around the cabin, in the lake camp the lake with its fish and cattails,
+// and in Woodland the food cache. Prefab names are those DayController.getSaveContainer reads back (name minus "(Clone)").
 // No game logic here: objects, components and inspector values only.
 using System;
 using System.Collections.Generic;
