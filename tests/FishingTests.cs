@@ -52,7 +52,7 @@ public class FishingTests
 		return p.x + " " + p.y;
 	}
 
-	static int Count (InventoryItem.Item item)
+	public static int Count (InventoryItem.Item item)
 	{
 		return HUDController.instance.items.Where (i => i.item == item).Sum (i => i.total);
 	}

@@ -5,11 +5,6 @@ using Item = InventoryItem.Item;
 
 public class HuntingTests
 {
-	static int Count (Item item)
-	{
-		return HUDController.instance.items.Where (i => i.item == item).Sum (i => i.total);
-	}
-
 	// A new player finds the Woodland camp's food cache beside the cabin, takes an arrowhead and crafts an arrow;
 	// one shot takes one arrow or pebble, not one from each stack.
 	[Fact]
@@ -46,7 +41,7 @@ public class HuntingTests
 		Assert.True (squirrel == null);
 		Assert.True (aim == null);
 		Assert.Equal (PlayerController.Direction.Right, hud.playerController.lastDir);
-		Assert.Equal (1, Count (Item.Arrow));
+		Assert.Equal (1, FishingTests.Count (Item.Arrow));
 		Assert.Equal (new[] { Item.RawRabbit }, CampSave.Dropped ());
 
 		Vector3 miss = player + new Vector3 (-4, 3, 0);
@@ -56,7 +51,7 @@ public class HuntingTests
 		Assert.True (spread > 0 && spread <= hud.randomAccruacySlingshot, "spread " + spread);
 		host.Run ("wait 2");
 		Assert.Equal (PlayerController.Direction.Left, hud.playerController.lastDir);
-		Assert.Equal (3, Count (Item.Pebble));
+		Assert.Equal (3, FishingTests.Count (Item.Pebble));
 		Assert.Equal (new[] { Item.RawRabbit, Item.Pebble }, CampSave.Dropped ());
 		global::Play.NoErrors ();
 	}

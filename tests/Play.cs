@@ -133,15 +133,23 @@ public static class Camp
 		return host;
 	}
 
-	// The title left by `start`, a new game through the intro to the survivor in control; the input type
-	// stored by a previous run and the pads connected are given before the title starts.
-	public static GameHost NewGame (string start, int storedInput = 0, string pads = "")
+	// The title, left by `start`; the input type stored by a previous run and the pads connected are given before
+	// it starts. `dir` is the save folder a previous run left, else a new one.
+	public static GameHost Title (string start, int storedInput = 0, string pads = "", string dir = null)
 	{
-		GameHost host = Play.Host (false);
+		GameHost host = Play.Host (false, dir);
 		OMOPlayerPrefs.SetInt ("InputType", storedInput);
 		host.Run ("joystick " + pads);
 		host.Start ();
-		host.Run ("wait 14", start, "wait 1", "ui NewGameButton", "ui MaleButton");
+		host.Run ("wait 14", start);
+		return host;
+	}
+
+	// The title left by `start`, a new game through the intro to the survivor in control (see Title).
+	public static GameHost NewGame (string start, int storedInput = 0, string pads = "")
+	{
+		GameHost host = Title (start, storedInput, pads);
+		host.Run ("wait 1", "ui NewGameButton", "ui MaleButton");
 		host.Until (ArrivalShown, 40);
 		host.Run ("ui ContinueButton");
 		host.Until (() => !DayController.instance.night, 5);

@@ -15,7 +15,7 @@ public class SaveTests
 			.ToDictionary (g => g.Key, g => g.Count ());
 	}
 
-	static void ContinueSave (GameHost host, int slot)
+	public static void ContinueSave (GameHost host, int slot)
 	{
 		host.Until (() => GameObject.Find ("ContinueButton") != null && Application.loadedLevelName == "MainMenu", 20);
 		host.Run ("ui ContinueButton", "ui ContinueSlot" + slot, "ui PlayButton");
@@ -67,11 +67,7 @@ public class SaveTests
 		InventoryTests.Drag (host, "InventorySlot2", CampSave.At (1.2f, -1.2f));
 		host.Run ("press Escape", "ui MenuItem3", "quit");
 
-		host = Play.Host (false, Application.persistentDataPath);
-		OMOPlayerPrefs.SetInt ("InputType", 2);
-		host.Run ("joystick Wireless_Controller");
-		host.Start ();
-		host.Run ("wait 14", "ui PressEnter");
+		host = Camp.Title ("ui PressEnter", 2, "Wireless_Controller", Application.persistentDataPath);
 		ContinueSave (host, 0);
 		host.Run ("ui ContinueButton", "wait 1");
 

@@ -71,9 +71,7 @@ public class SoundTests
 	{
 		GameHost host = Camp.NewGame ();
 		host.Run ("press Escape", "ui MenuItem3");
-		host.Until (() => Application.loadedLevelName == "MainMenu" && GameObject.Find ("ContinueButton") != null, 10);
-		host.Run ("ui ContinueButton", "ui ContinueSlot0", "ui PlayButton");
-		host.Until (Camp.ArrivalShown, 20);
+		SaveTests.ContinueSave (host, 0);
 		host.Run ("ui ContinueButton");
 		AudioSource music = SoundController.instance.audioSource;
 		music.time = music.clip.length - 0.1f;
