@@ -132,10 +132,7 @@ public static class CampScene
 		fire.maxLogs = 3;
 		fire.totalLogs = 0;
 		fire.logsPerDay = 3;
-		// the embers go cold when the burnt-out logs reach the floor onDayProgress keeps them at (-1); the code's
-		// default (-2) lies below it, so the embers of a first fire would never die and no match or fire bow
-		// could light the pit again
-		fire.emberValue = -1;
+		fire.emberValue = -2;
 		fire.onFire = false;
 		fire.onEmbers = false;
 		return fire;

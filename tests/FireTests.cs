@@ -31,7 +31,7 @@ public class FireTests
 		Assert.False (fire.onFire);
 		Assert.True (fire.onEmbers);
 		// later, the embers nearly cold: the next chop puts them out
-		fire.totalLogs = -0.9f;
+		fire.totalLogs = -1.9f;
 		host.Click (Forage.Nearest<TreeController> ("Tree"));
 		host.Done ();
 		Assert.False (fire.onEmbers);

@@ -69,12 +69,12 @@ public class FireController : MonoBehaviour, ProgressListener
 
 	public void onDayProgress (float amount)
 	{
-		if (totalLogs > -1) {
+		if (totalLogs > emberValue) {
 			if(totalLogs<=0 || onFire)
 				totalLogs -= amount * logsPerDay;
 
-			if (totalLogs < -1)
-				totalLogs = -1;
+			if (totalLogs < emberValue)
+				totalLogs = emberValue;
 			
 			if (onFire)
 				onFire = totalLogs > 0;
