@@ -14,6 +14,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     internal sealed class NoCloneAttribute : Attribute { }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string type) : base("The object of type '" + type + "' has been destroyed but you are still trying to access it.") { }
+    }
+
     public class Object
     {
         static int nextId;
@@ -205,8 +210,9 @@ namespace UnityEngine
         [NoClone] internal GameObject _gameObject;
         [NoClone] internal bool awoken;
 
-        public GameObject gameObject => _gameObject;
-        public Transform transform => _gameObject?._transform;
+        // as in Unity, a destroyed component's object and transform are gone
+        public GameObject gameObject => destroyed ? throw new MissingReferenceException(GetType().Name) : _gameObject;
+        public Transform transform => destroyed ? throw new MissingReferenceException(GetType().Name) : _gameObject?._transform;
         public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
         public bool CompareTag(string t) => _gameObject.tag == t;
 
