@@ -86,17 +86,26 @@ public class BearTests
 	public void DeerMeatDroppedNearTheBearIsEatenAndTheBearLeaves ()
 	{
 		BearController bear;
-		GameHost host = ToTheBear (new CampSave ("Alpine").Bag (0, InventoryItem.Item.RawDeerMeet), out bear);
+		GameHost host = ToTheBear (new CampSave ("Alpine").Bag (0, InventoryItem.Item.RawDeerMeet).Bag (1, InventoryItem.Item.RawDeerMeet), out bear);
 		HUDController hud = HUDController.instance;
 		Transform player = hud.player;
 		Approach (host, bear);
 		// standing still gets a swipe (set certain here), unless there is food worth it
 		typeof(BearController).GetField ("playerStandStillChanceToGetMauled", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (bear, 1f);
 		host.Run ("wait 1.2");
-		Vector2 spot = (Vector2)player.position + new Vector2 (-1.5f, -1.5f);
+		// two pieces on the ground
+		Vector2 spot = (Vector2)player.position + new Vector2 (-1.5f, -1.5f), other = (Vector2)player.position + new Vector2 (-1.5f, 0.3f);
 		host.Run ("click Player", "frames 1", "mousedown InventorySlot0", "frames 1", "mouse " + CampSave.At (spot.x, spot.y), "frames 1", "mouseup", "frames 1");
-		InventoryItemIndex meat = Object.FindObjectsOfType<InventoryItemIndex> ().Single (d => d.item.item == InventoryItem.Item.RawDeerMeet);
+		host.Run ("click Player", "frames 1", "mousedown InventorySlot1", "frames 1", "mouse " + CampSave.At (other.x, other.y), "frames 1", "mouseup", "frames 1");
+		InventoryItemIndex[] meats = Object.FindObjectsOfType<InventoryItemIndex> ().Where (d => d.item.item == InventoryItem.Item.RawDeerMeet).ToArray ();
+		InventoryItemIndex meat = meats.OrderBy (d => Vector2.Distance (d.transform.position, bear.transform.position)).Last ();
+		Vector3 near = meats.Single (d => d != meat).transform.position;
 		Assert.Null (meat.transform.parent);
+		// the bear comes for the nearer piece; the survivor picks it up before it gets there: it eats the other
+		host.Until (() => global::Play.Log.ToString ().Contains ("Maul The Player!"), 10);
+		host.Run ("frames 2", "click " + CampSave.At (near.x, near.y));
+		host.Until (() => meats.Count (d => d == null) == 1, 2);
+		Assert.True (meat != null && Vector2.Distance (bear.transform.position, near) > 0.5f);
 		host.Until (() => meat == null, 10);
 		host.Run ("frames 2");
 		Assert.Equal ("BearRetreat", SoundController.instance.audioSource.clip.name);

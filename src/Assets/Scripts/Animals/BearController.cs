@@ -271,7 +271,7 @@ public class BearController : MonoBehaviour
                             treats.RemoveAt(closestId);
 
                             // Walk Towards Item
-                            while (Vector2.Distance(closestTreat.transform.position, (Vector2)transform.position) > 0.5f)
+                            while (closestTreat != null && Vector2.Distance(closestTreat.transform.position, (Vector2)transform.position) > 0.5f)
                             {
                                 Vector2 dirToItem = (v3To2(closestTreat.transform.position) - v3To2(transform.position)).normalized;
                                 GetComponent<Rigidbody2D>().velocity = dirToItem * runSpeed;
@@ -281,7 +281,10 @@ public class BearController : MonoBehaviour
                             // Eat Item
                             GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                             yield return new WaitForSeconds(waitToEatFood);
-                            Destroy(closestTreat.gameObject);
+                            if (closestTreat != null)
+                                Destroy(closestTreat.gameObject);
+                            // Forget Treats Picked Up Or Gone Meanwhile
+                            treats.RemoveAll(treat => treat == null);
                         }
 
                         maulPlayer = 0;
