@@ -29,6 +29,16 @@ public class TrapTests
 		host.Run ("axis Horizontal -1", "wait 1.5", "axis Horizontal 0");
 		trap.catchPercent = 1;
 		BunnyHoleController hole = CampSave.Find<BunnyHoleController> ("BunnyHole");
+		// one that sees the survivor coming while it goes for the bait runs off, and the trap stays set
+		Transform player = hud.player;
+		host.Run ("axis Horizontal 1");
+		host.Until (() => Vector2.Distance (player.position, new Vector2 (2.5f, -1.4f)) < 2.1f, 3);
+		Transform shy = Object.Instantiate (hole.bunnyPrefab, new Vector3 (2.5f, -1.4f, 0), Quaternion.identity) as Transform;
+		shy.GetComponent<BunnyController> ().myBunnyHole = hole.transform;
+		host.Run ("frames 10", "axis Horizontal -1", "wait 1.5", "axis Horizontal 0");
+		Assert.Equal ("SetTrap", trap.tag);
+		Assert.True (shy != null && Vector2.Distance (shy.position, trap.transform.position) > 1);
+		Object.Destroy (shy.gameObject);
 		Transform bunny = Object.Instantiate (hole.bunnyPrefab, new Vector3 (2.5f, -1.4f, 0), Quaternion.identity) as Transform;
 		bunny.GetComponent<BunnyController> ().myBunnyHole = hole.transform;
 		host.Until (() => trap.state == TrapController.TrapState.Triggered, 5);

@@ -89,7 +89,7 @@ public class BunnyController : MonoBehaviour {
 				yield return new WaitForSeconds(0.2f);
 				
 				//trigger trap
-				if(trapNear.GetComponent<TrapController>().triggerTrap(TrapController.TrapContents.Bunny)) {
+				if(!playerNear && trapNear.GetComponent<TrapController>().triggerTrap(TrapController.TrapContents.Bunny)) {
 					caughtBunny();
 				}
 			}

@@ -80,7 +80,7 @@ public class FoxController : MonoBehaviour {
 				yield return new WaitForSeconds(0.2f);
 				
 				//trigger trap
-				if(trapNear.GetComponent<TrapController>().triggerTrap(TrapController.TrapContents.Fox)) {
+				if(!playerNear && trapNear.GetComponent<TrapController>().triggerTrap(TrapController.TrapContents.Fox)) {
 					caughtFox();
 				}
 			}
