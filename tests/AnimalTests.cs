@@ -9,6 +9,33 @@ public class AnimalTests
 		return Object.FindObjectsOfType<TrackController> ().Where (t => t.renderer.enabled && t.renderer.sprite.name == sprite).ToArray ();
 	}
 
+	// A butterfly's wings point where it flies; one grown to twice the size casts a shadow of its own size
+	[Fact]
+	public void AButterflyHeadsWhereItFliesAndALargerOneCastsAShadowOfItsSize ()
+	{
+		GameHost host = Camp.NewGame ();
+		Transform butterfly = Object.Instantiate (ObjectSpawner.instance.butterflyPrefab, new Vector3 (2, 1, 0), Quaternion.identity) as Transform;
+		butterfly.localScale = new Vector3 (2, 2, 2);
+		Transform wings = butterfly.GetComponent<ButterflyController> ().butterflyObject;
+		Vector2 last = butterfly.position, lastStep = Vector2.zero;
+		int headings = 0;
+		for (int i = 0; i < 90; i++) {
+			host.Frame ();
+			Vector2 step = (Vector2)butterfly.position - last;
+			last = butterfly.position;
+			// two like steps: within one flight, where the rotation was set
+			if (step.sqrMagnitude > 0 && Vector2.Angle (step, lastStep) < 0.1f) {
+				headings++;
+				float z = wings.eulerAngles.z * Mathf.Deg2Rad; // the wings' top, turned by z
+				Assert.InRange (Vector2.Angle (new Vector2 (-Mathf.Sin (z), Mathf.Cos (z)), step), 0, 1);
+			}
+			lastStep = step;
+		}
+		Assert.True (headings > 30);
+		Assert.Equal (2, butterfly.GetComponent<ShadowCreator> ().getShadow ().lossyScale.x, 3);
+		global::Play.NoErrors ();
+	}
+
 	[Fact]
 	public void TracksInTheSnowFadeBackIntoThePoolAndStillShowAfterTheCampIsLoadedAgain ()
 	{

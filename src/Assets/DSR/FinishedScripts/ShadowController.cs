@@ -20,7 +20,7 @@ public class ShadowCreator : MonoBehaviour {
 		player = sunController.player;
 		shadow = sunController.addShadow (transform,this);
 		shadow.transform.parent = transform;
-		shadow.localScale = transform.localScale;
+		shadow.localScale = Vector3.one;
 	}
 
 	public Transform getShadow () {

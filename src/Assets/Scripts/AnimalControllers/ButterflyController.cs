@@ -87,7 +87,7 @@ public class ButterflyController : SeasonObject {
 				
 				height = Mathf.Lerp (oldHeight, newHeight, t);
 				
-				butterflyObject.transform.eulerAngles = new Vector3(50, 0, (Mathf.Cos((endPosition.x - startPosition.x) / (endPosition.y - startPosition.y))*Mathf.Rad2Deg));
+				butterflyObject.transform.eulerAngles = new Vector3(50, 0, (Mathf.Atan2(startPosition.x - endPosition.x, endPosition.y - startPosition.y)*Mathf.Rad2Deg));
 				yield return null;
 			}
 			
