@@ -240,7 +240,7 @@ public class ObjectSpawner : MonoBehaviour {
 				}
 			}
 			foreach(Vector2 pos in todoGrid){
-				if(Mathf.RoundToInt(pos.x) == Mathf.RoundToInt(point.x) && Mathf.RoundToInt(pos.y) == Mathf.RoundToInt(point.y)){
+				if(Mathf.RoundToInt(pos.x/width) == Mathf.RoundToInt(point.x) && Mathf.RoundToInt(pos.y/height) == Mathf.RoundToInt(point.y)){
 					spawned = true;
 					break;
 				}
@@ -331,7 +331,7 @@ public class ObjectSpawner : MonoBehaviour {
 			if(!hasTreeLine || startY < treeLine){
 				spawnTransforms (amountOfSquirrel, squirrelPrefab, startX, startY);
 			}
-			total += amountOfRock;
+			total += amountOfSquirrel;
 			if(total > batchNumber){
 				total = 0;
 				yield return null;

@@ -33,7 +33,7 @@ public class ProjectileController : MonoBehaviour {
         {
             if (colliders[i].GetComponent<HealthController>() != null)
             {
-                hitDied = colliders[i].GetComponent<HealthController>().doDamage(damage, droppedItem.item);
+                hitDied |= colliders[i].GetComponent<HealthController>().doDamage(damage, droppedItem.item);
                 hit = true;
             }
         }

@@ -77,9 +77,10 @@ public class AnimationController : MonoBehaviour
             if (shadowCreator==null)
             {
 
-                for (int i = 0; i < objectRenderer.transform.childCount; i++)
+                shadowCreator = GetComponent<ShadowCreator>();
+                for (int i = 0; i < objectRenderer.transform.childCount && shadowCreator == null; i++)
                 {
-                    shadowCreator = GetComponent<ShadowCreator>();
+                    shadowCreator = objectRenderer.transform.GetChild(i).GetComponent<ShadowCreator>();
                 }
             }
             //animation

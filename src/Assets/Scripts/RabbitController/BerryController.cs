@@ -23,7 +23,7 @@ public class BerryController : SeasonObject {
     {
         transform.tag = "Bush";
         transform.GetComponent<SpriteRenderer>().sprite = bush;
-        transform.GetComponent<ShadowCreator>().setShadowSprite(berryBush);
+        transform.GetComponent<ShadowCreator>().setShadowSprite(bush);
     }
 
     public float getPickTime()
@@ -33,7 +33,7 @@ public class BerryController : SeasonObject {
 
     public InventoryItem getBerry()
     {
-        return new InventoryItem(droppedBerry, Random.Range(Mathf.RoundToInt(berryAmount.x), Mathf.RoundToInt(berryAmount.y)));
+        return new InventoryItem(droppedBerry, Random.Range(Mathf.RoundToInt(berryAmount.x), Mathf.RoundToInt(berryAmount.y) + 1));
     }
 
     public void repopulate()

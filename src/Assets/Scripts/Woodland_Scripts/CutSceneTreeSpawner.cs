@@ -107,6 +107,7 @@ public class CutSceneTreeSpawner : MonoBehaviour {
 			if(bufferTime <= 0)
 			{
 				yield return null;
+				delta = Time.deltaTime;
 			}
 			else
 			{

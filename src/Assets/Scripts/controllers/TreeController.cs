@@ -46,8 +46,8 @@ public class TreeController : BasicSeasonObject {
 		transform.GetComponent<ShadowCreator> ().setShadowSprite (stumpSprite);
 
 		if (dropItems) {
-			int logsDropped	 = Random.Range (Mathf.RoundToInt(logsOnCutDown.x), Mathf.RoundToInt(logsOnCutDown.y));
-			int sticksDropped	 = Random.Range (Mathf.RoundToInt(sticksOnCutDown.x), Mathf.RoundToInt(sticksOnCutDown.y));
+			int logsDropped	 = Random.Range (Mathf.RoundToInt(logsOnCutDown.x), Mathf.RoundToInt(logsOnCutDown.y) + 1);
+			int sticksDropped	 = Random.Range (Mathf.RoundToInt(sticksOnCutDown.x), Mathf.RoundToInt(sticksOnCutDown.y) + 1);
 			for (int x=0; x<logsDropped; x++) {
 				StartCoroutine (createItem (new InventoryItem (InventoryItem.Item.Log, 1)));
 			}
