@@ -41,6 +41,17 @@ public class CraftingTests
 		Assert.False (hud.open);
 		Assert.Equal (Item.Nothing, hud.craftingSlots [1].item);
 		Assert.Equal (Item.Stick, hud.items [3].item);
+
+		// the stick put back in the crafting row, and the bag filled up: on closing, the survivor drops it
+		host.Run ("button Inventory 1", "button Inventory 0", "frames 1", "click CraftingButton", "frames 1");
+		InventoryTests.Drag (host, "InventorySlot3", "InventorySlot26");
+		for (int i = 0; i < 11; i++) {
+			if (hud.items [i].item == Item.Nothing) {
+				hud.items [i] = new InventoryItem (Item.Log, 1);
+			}
+		}
+		host.Run ("click 100 100", "frames 2");
+		Assert.Equal (new[] { Item.Stick }, CampSave.Dropped ());
 		Play.NoErrors ();
 	}
 

@@ -414,7 +414,8 @@ public class HUDController : MonoBehaviour
             if (craftingSlots[i].item != InventoryItem.Item.Nothing)
             {
                 InventoryItem item = craftingSlots[i];
-                addItem(item, true);
+                if (!addItem(item, true))
+                    createDroppedItem(item, transform.position - new Vector3(0, 0.5f, 0), true, false);
                 craftingSlots[i] = new InventoryItem();
             }
         }
