@@ -68,6 +68,11 @@ public class SaveTests
 		host.Run ("press Escape", "ui MenuItem3", "quit");
 
 		host = Camp.Title ("ui PressEnter", 2, "Wireless_Controller", Application.persistentDataPath);
+		// the save picked with A, B backs out to the list and B again to the title, whose button is selected again
+		host.Run ("wait 1", "ui ContinueButton", "frames 2", "button OSX0A 1", "button OSX0A 0", "frames 2");
+		Assert.True (Play.Find ("PlayButton").activeInHierarchy);
+		host.Run ("button OSX0B 1", "button OSX0B 0", "frames 2", "button OSX0B 1", "button OSX0B 0", "frames 2");
+		Assert.Equal ("NewGameButton", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
 		ContinueSave (host, 0);
 		host.Run ("ui ContinueButton", "wait 1");
 

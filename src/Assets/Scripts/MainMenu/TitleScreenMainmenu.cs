@@ -198,7 +198,10 @@ public class TitleScreenMainmenu : MonoBehaviour
     public void onContinueGameClicked(bool useScreenShotCache = false)
     {
 
-        firstSelect = eventS.currentSelectedGameObject;
+        if (titleMenu.activeSelf)
+        {
+            firstSelect = eventS.currentSelectedGameObject;
+        }
 
         titleMenu.gameObject.SetActive(false);
         continueGameMenu.gameObject.SetActive(true);
