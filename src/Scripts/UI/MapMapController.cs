@@ -249,7 +249,7 @@ public class MapMapController : MonoBehaviour {
         {
             if (loadMap && !Application.loadedLevelName.Equals(levelName))
             {
-                if(from != to)
+                if(from != to && from != -1)
                 {
                     Debug.Log(from + "," + to);
                     int dotIndex = 0;
