@@ -41,7 +41,7 @@ public class BarController : MonoBehaviour {
 		}
 		//show the damaged bars
 		for (int i = items.Length - damagedBars; i < items.Length; i++) {
-			showSprite (items [i],  false, false,  5 - i);
+			showSprite (items [i],  false, false,  items.Length - 1 - i);
 
 		}
 	}
