@@ -73,6 +73,7 @@ public class TutorialStep {
                 }
                 if (TrapController.traps.Count > 0)
                 {
+                    setCompletedStep(mainKey, step);
                     return true;
                 }
                 return false;
