@@ -415,7 +415,7 @@ public class HUDController : MonoBehaviour
             {
                 InventoryItem item = craftingSlots[i];
                 if (!addItem(item, true))
-                    createDroppedItem(item, transform.position - new Vector3(0, 0.5f, 0), true, false);
+                    createDroppedItem(item, transform.position, true, false);
                 craftingSlots[i] = new InventoryItem();
             }
         }
