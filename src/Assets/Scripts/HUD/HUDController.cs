@@ -2269,7 +2269,10 @@ public class HUDController : MonoBehaviour
         {
             if (bobber.hasBait)
             {
-                addItem(new InventoryItem(InventoryItem.Item.EarthWorm, 1), true);
+                if (!addItem(new InventoryItem(InventoryItem.Item.EarthWorm, 1), true))
+                {
+                    createDroppedItem(new InventoryItem(InventoryItem.Item.EarthWorm, 1), transform.position, true, false);
+                }
             }
         }
 
