@@ -1706,7 +1706,7 @@ public class HUDController : MonoBehaviour
         if (transform.position.x > tree.transform.position.x)
         {
             playerController.playerRenderer.transform.eulerAngles = new Vector3(0, 180, 0);
-            playerController.shadowCreator.setShadowRotation(transform.eulerAngles - new Vector3(SunController.xRotation, SunController.yRotation, 0), new Vector3(180, 0, 180));
+            playerController.shadowCreator.setShadowRotation(new Vector3(SunController.xRotation, SunController.yRotation, 0), new Vector3(180, 0, 180));
         }
         else
         {
