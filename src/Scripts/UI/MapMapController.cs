@@ -309,7 +309,7 @@ public class MapMapController : MonoBehaviour {
             }
             closeMenu();
         }else {
-            openMap(true);
+            openMap(mapImage.sprite == summerImage);
         }
     }
 
