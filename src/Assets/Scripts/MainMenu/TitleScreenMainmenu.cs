@@ -367,9 +367,10 @@ public class TitleScreenMainmenu : MonoBehaviour
     public void onProgressHowTo()
     {
         tutorialProgress++;
-        if (tutorialProgress < mobileTutorial.Length)
+        Sprite[] tutorial = InputController.getInput() == InputController.InputType.Touch ? mobileTutorial : pcTutorial;
+        if (tutorialProgress < tutorial.Length)
         {
-            ivControl.sprite = mobileTutorial[tutorialProgress];
+            ivControl.sprite = tutorial[tutorialProgress];
         }
         else
         {
