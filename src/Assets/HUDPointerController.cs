@@ -87,7 +87,7 @@ public class HUDPointerController : MonoBehaviour
         newX = Dx * theCos + Dy * theSin;
         Dy = Dy * theCos - Dx * theSin; Dx = newX;
 
-        if (Cy == Dy) return new Vector2(-1.0f, -1.0f);
+        if (Cy == Dy) return new Vector3(-1.0f, -1.0f, -1.0f);
 
         float ABpos = Dx + (Cx - Dx) * Dy / (Dy - Cy);
 
