@@ -8,7 +8,7 @@ public class ExtraInventoryController : MonoBehaviour
     {
         for (int i = 0; i < items.Length; ++i)
         {
-            if ((int)items[i].item == 0)
+            if ((int)items[i].item == 0 && !System.Array.Exists(items, x => x.item == item.item))
             {
                 items[i] = new InventoryItem(item.item, item.total);
                 return true;
