@@ -122,7 +122,9 @@ public class MenuController : MonoBehaviour {
                     }
                 }
 
-                backButton.GetComponent<TextMesh>().color = (selectedIndex == 0) ? selectedColor : unselectedColor;
+                if (selectedIndex == 0) {
+                    backButton.GetComponent<TextMesh>().color = selectedColor;
+                }
                 if (InputController.instance.vertical.held && Time.time > lastTick + tickSpeed) {
                     lastTick = Time.time;
                     if (InputController.instance.vertical.value > 0) {
