@@ -414,7 +414,8 @@ public class HUDController : MonoBehaviour
             if (craftingSlots[i].item != InventoryItem.Item.Nothing)
             {
                 InventoryItem item = craftingSlots[i];
-                addItem(item, true);
+                if (!addItem(item, true))
+                    createDroppedItem(item, transform.position, true, false);
                 craftingSlots[i] = new InventoryItem();
             }
         }
@@ -1705,7 +1706,7 @@ public class HUDController : MonoBehaviour
         if (transform.position.x > tree.transform.position.x)
         {
             playerController.playerRenderer.transform.eulerAngles = new Vector3(0, 180, 0);
-            playerController.shadowCreator.setShadowRotation(transform.eulerAngles - new Vector3(SunController.xRotation, SunController.yRotation, 0), new Vector3(180, 0, 180));
+            playerController.shadowCreator.setShadowRotation(new Vector3(SunController.xRotation, SunController.yRotation, 0), new Vector3(180, 0, 180));
         }
         else
         {
@@ -2268,7 +2269,10 @@ public class HUDController : MonoBehaviour
         {
             if (bobber.hasBait)
             {
-                addItem(new InventoryItem(InventoryItem.Item.EarthWorm, 1), true);
+                if (!addItem(new InventoryItem(InventoryItem.Item.EarthWorm, 1), true))
+                {
+                    createDroppedItem(new InventoryItem(InventoryItem.Item.EarthWorm, 1), transform.position, true, false);
+                }
             }
         }
 

@@ -198,7 +198,10 @@ public class TitleScreenMainmenu : MonoBehaviour
     public void onContinueGameClicked(bool useScreenShotCache = false)
     {
 
-        firstSelect = eventS.currentSelectedGameObject;
+        if (titleMenu.activeSelf)
+        {
+            firstSelect = eventS.currentSelectedGameObject;
+        }
 
         titleMenu.gameObject.SetActive(false);
         continueGameMenu.gameObject.SetActive(true);
@@ -364,9 +367,10 @@ public class TitleScreenMainmenu : MonoBehaviour
     public void onProgressHowTo()
     {
         tutorialProgress++;
-        if (tutorialProgress < mobileTutorial.Length)
+        Sprite[] tutorial = InputController.getInput() == InputController.InputType.Touch ? mobileTutorial : pcTutorial;
+        if (tutorialProgress < tutorial.Length)
         {
-            ivControl.sprite = mobileTutorial[tutorialProgress];
+            ivControl.sprite = tutorial[tutorialProgress];
         }
         else
         {
