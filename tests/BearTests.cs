@@ -94,9 +94,10 @@ public class BearTests
 		typeof(BearController).GetField ("playerStandStillChanceToGetMauled", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (bear, 1f);
 		host.Run ("wait 1.2");
 		// two pieces on the ground
-		Vector2 spot = (Vector2)player.position + new Vector2 (-1.5f, -1.5f), other = (Vector2)player.position + new Vector2 (-1.5f, 0.3f);
-		host.Run ("click Player", "frames 1", "mousedown InventorySlot0", "frames 1", "mouse " + CampSave.At (spot.x, spot.y), "frames 1", "mouseup", "frames 1");
-		host.Run ("click Player", "frames 1", "mousedown InventorySlot1", "frames 1", "mouse " + CampSave.At (other.x, other.y), "frames 1", "mouseup", "frames 1");
+		Vector2[] spots = { (Vector2)player.position + new Vector2 (-1.5f, -1.5f), (Vector2)player.position + new Vector2 (-1.5f, 0.3f) };
+		for (int i = 0; i < spots.Length; i++) {
+			host.Run ("click Player", "frames 1", "mousedown InventorySlot" + i, "frames 1", "mouse " + CampSave.At (spots [i].x, spots [i].y), "frames 1", "mouseup", "frames 1");
+		}
 		InventoryItemIndex[] meats = Object.FindObjectsOfType<InventoryItemIndex> ().Where (d => d.item.item == InventoryItem.Item.RawDeerMeet).ToArray ();
 		InventoryItemIndex meat = meats.OrderBy (d => Vector2.Distance (d.transform.position, bear.transform.position)).Last ();
 		Vector3 near = meats.Single (d => d != meat).transform.position;

@@ -29,18 +29,21 @@ public class TrapTests
 		host.Run ("axis Horizontal -1", "wait 1.5", "axis Horizontal 0");
 		trap.catchPercent = 1;
 		BunnyHoleController hole = CampSave.Find<BunnyHoleController> ("BunnyHole");
+		System.Func<Transform> rabbit = () => {
+			Transform t = Object.Instantiate (hole.bunnyPrefab, new Vector3 (2.5f, -1.4f, 0), Quaternion.identity) as Transform;
+			t.GetComponent<BunnyController> ().myBunnyHole = hole.transform;
+			return t;
+		};
 		// one that sees the survivor coming while it goes for the bait runs off, and the trap stays set
 		Transform player = hud.player;
 		host.Run ("axis Horizontal 1");
 		host.Until (() => Vector2.Distance (player.position, new Vector2 (2.5f, -1.4f)) < 2.1f, 3);
-		Transform shy = Object.Instantiate (hole.bunnyPrefab, new Vector3 (2.5f, -1.4f, 0), Quaternion.identity) as Transform;
-		shy.GetComponent<BunnyController> ().myBunnyHole = hole.transform;
+		Transform shy = rabbit ();
 		host.Run ("frames 10", "axis Horizontal -1", "wait 1.5", "axis Horizontal 0");
 		Assert.Equal ("SetTrap", trap.tag);
 		Assert.True (shy != null && Vector2.Distance (shy.position, trap.transform.position) > 1);
 		Object.Destroy (shy.gameObject);
-		Transform bunny = Object.Instantiate (hole.bunnyPrefab, new Vector3 (2.5f, -1.4f, 0), Quaternion.identity) as Transform;
-		bunny.GetComponent<BunnyController> ().myBunnyHole = hole.transform;
+		Transform bunny = rabbit ();
 		host.Until (() => trap.state == TrapController.TrapState.Triggered, 5);
 		host.Run ("frames 1");
 		Assert.True (bunny == null);
