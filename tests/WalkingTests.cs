@@ -68,6 +68,26 @@ public class WalkingTests
 		Assert.True (input.displayInput.main.active && !input.displayInput.sec.active);
 		host.Run ("untouch", "wait 0.5");
 
+		// a second finger goes down, then the stick's finger lifts: the stick lets go and doesn't follow the other
+		DpadController dpad = Play.Find ("Dpad").GetComponent<DpadController> ();
+		host.Run ("touch DpadStick", "touchmove 300 250");
+		Touch stick = Input.GetTouch (0), other = new Touch ();
+		other.fingerId = 1;
+		other.position = new Vector2 (1000, 300);
+		other.phase = TouchPhase.Began;
+		Input.SetTouches (stick, other);
+		host.Run ("frames 1");
+		stick.phase = TouchPhase.Ended;
+		other.phase = TouchPhase.Stationary;
+		Input.SetTouches (stick, other);
+		host.Run ("frames 1");
+		Input.SetTouches (other);
+		host.Run ("frames 2");
+		Assert.False (dpad.isActive);
+		Assert.Equal (0, dpad.horizontal);
+		Input.SetTouches ();
+		host.Run ("wait 0.5");
+
 		host.Run ("tap Player", "frames 1");
 		Assert.True (HUDController.instance.open);
 		Assert.False (Play.Find ("Dpad").GetComponent<SpriteRenderer> ().enabled);

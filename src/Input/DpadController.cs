@@ -13,6 +13,8 @@ public class DpadController : MonoBehaviour {
 
     public bool isActive;
 
+    public int fingerId;
+
     public bool shown = true;
 
     public bool enabledDpad = true;
@@ -71,8 +73,14 @@ public class DpadController : MonoBehaviour {
                         if (hits[j].collider == stick.GetComponent<Collider2D>())
                         {
                             isActive = true;
+                            fingerId = Input.GetTouch(0).fingerId;
                         }
                     }
+                }
+                else if (Input.GetTouch(0).fingerId != fingerId)
+                {
+                    //the stick's finger lifted: the first touch is now another finger's
+                    isActive = false;
                 }
 
             }
