@@ -97,7 +97,7 @@ public class SteamDetails : MonoBehaviour
 
 	public DebugLevel debugLevel;
 
-	public SteamDetails instance;
+	public static SteamDetails instance;
 
 	public string versionName = "0.1.BETA";
 
