@@ -7,7 +7,7 @@ public class XboxInputModule : StandaloneInputModule
     private EventSystem es;
     public override bool IsModuleSupported()
     {
-        return false;
+        return true;
     }
     public override void Process()
     {

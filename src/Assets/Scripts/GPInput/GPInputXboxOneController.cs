@@ -2,16 +2,16 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class GPInputXboxOneController : GPInputGamePad {
-	public GPInputButton aButton;
-	public GPInputButton bButton;
-	public GPInputButton xButton;
-	public GPInputButton yButton;
-	public GPInputButton rbButton;
-	public GPInputButton lbButton;
-	public GPInputButton rightMenuButton;
-	public GPInputButton leftMenuButton;
-	public GPInputButton leftAnalogButton;
-	public GPInputButton rightAnalogButton;
+	public GPInputButton aButton = new GPInputXboxOneControllerButton();
+	public GPInputButton bButton = new GPInputXboxOneControllerButton();
+	public GPInputButton xButton = new GPInputXboxOneControllerButton();
+	public GPInputButton yButton = new GPInputXboxOneControllerButton();
+	public GPInputButton rbButton = new GPInputXboxOneControllerButton();
+	public GPInputButton lbButton = new GPInputXboxOneControllerButton();
+	public GPInputButton rightMenuButton = new GPInputXboxOneControllerButton();
+	public GPInputButton leftMenuButton = new GPInputXboxOneControllerButton();
+	public GPInputButton leftAnalogButton = new GPInputXboxOneControllerButton();
+	public GPInputButton rightAnalogButton = new GPInputXboxOneControllerButton();
 	public GPInputButton dpadUpButton;
 	public GPInputButton dpadDownButton;
 	public GPInputButton dpadRightButton;
@@ -23,6 +23,14 @@ public class GPInputXboxOneController : GPInputGamePad {
 	public GPInputAxis rightTrigger = new GPInputControllerAxis("RT",10);
 	public GPInputAxis leftTrigger = new GPInputControllerAxis("LT", 9);
 	public GPInputXboxOneController(int player):base(player){
+		GPInputXboxOneControllerButtonAxis horizontal = new GPInputXboxOneControllerButtonAxis();
+		GPInputXboxOneControllerButtonAxis vertical = new GPInputXboxOneControllerButtonAxis();
+		dpadRightButton = horizontal.posButton = new GPInputXboxOneControllerButton();
+		dpadLeftButton = horizontal.negButton = new GPInputXboxOneControllerButton();
+		dpadUpButton = vertical.posButton = new GPInputXboxOneControllerButton();
+		dpadDownButton = vertical.negButton = new GPInputXboxOneControllerButton();
+		dpadHorizontalButton = horizontal;
+		dpadVerticalButton = vertical;
 	}
 
 	public override void process(string pre){
