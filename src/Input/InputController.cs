@@ -154,6 +154,9 @@ public class InputController : MonoBehaviour {
             inventory.onUp = Input.GetButtonUp("Inventory");
             inventory.held = Input.GetButton("Inventory");
 
+            backButton.onDown = false;
+            backButton.onUp = false;
+            backButton.held = false;
         }
         else
         if (getInput() == InputType.Controller)
@@ -512,7 +515,8 @@ public class InputController : MonoBehaviour {
     {
         if (InputController.getInput() == InputType.Controller)
         {
-            return GPInputController.getInstance().getSoloGamePad().getRbButton().down;
+            GPInputGamePad gp = GPInputController.getInstance().getSoloGamePad();
+            return gp != null && gp.getRbButton().down;
         }
 
         return false;
@@ -522,7 +526,8 @@ public class InputController : MonoBehaviour {
     {
         if (InputController.getInput() == InputType.Controller)
         {
-            return GPInputController.getInstance().getSoloGamePad().getLbButton().down;
+            GPInputGamePad gp = GPInputController.getInstance().getSoloGamePad();
+            return gp != null && gp.getLbButton().down;
         }
 
         return false;

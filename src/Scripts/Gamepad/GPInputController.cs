@@ -104,7 +104,7 @@ public class GPInputController : MonoBehaviour {
 
     public GPInputGamePad getSoloGamePad()
     {
-        int player = 0;
+        int player = soloGamePadId;
         if (gamePads.Length >= (player + 1))
         {
             return gamePads[player];

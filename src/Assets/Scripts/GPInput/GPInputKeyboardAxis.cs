@@ -22,10 +22,10 @@ public class GPInputKeyboardAxis : GPInputAxis {
 				value =1;
 			return;
 		}else{
-			value -= (Time.deltaTime*sensitivity);
+			value -= (Time.deltaTime*gravity);
 		
-			if(value < -1)
-				value =-1;
+			if(value < 0)
+				value =0;
 			return;
 		}
 	}
