@@ -408,7 +408,7 @@ public static class CampScene
 		GameObject list = Kit.Obj ("JournalList", journal.transform, 0, 0);
 		menu.journalItemsMenuObject = list.transform;
 		ScrollRect scroll = Kit.Obj<ScrollRect> ("JournalScroll", list.transform, 0, 0);
-		scroll.gameObject.AddComponent<RectTransform> ().sizeDelta = new Vector2 (900, 500);
+		scroll.GetComponent<RectTransform> ().sizeDelta = new Vector2 (900, 500);
 		GameObject content = Kit.Obj ("JournalContent", scroll.transform, 0, 200);
 		MenuItemListController listController = list.AddComponent<MenuItemListController> ();
 		listController.contentList = content.transform;

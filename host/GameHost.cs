@@ -117,12 +117,12 @@ public class GameHost
 			if (a.Length > 1) {
 				Input.SetMousePosition (Point (a, 1));
 			}
-			Input.SetMouseButton (0, a [0] == "mousedown");
+			Input.SetMouseButton (0, a [0].ToLowerInvariant () == "mousedown");
 			Frame ();
 			break;
 		case "click":
 		case "rightclick":
-			int button = a [0] == "click" ? 0 : 1;
+			int button = a [0].ToLowerInvariant () == "click" ? 0 : 1;
 			Input.SetMousePosition (Point (a, 1));
 			Input.SetMouseButton (button, true);
 			Frame ();
