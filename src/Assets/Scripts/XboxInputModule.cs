@@ -11,7 +11,8 @@ public class XboxInputModule : StandaloneInputModule
     }
     public override void Process()
     {
-        if (GPInputController.getInstance().getSoloGamePad().getAButton().down)
+        GPInputGamePad gp = GPInputController.getInstance().getSoloGamePad();
+        if (gp != null && gp.getAButton().down)
         {
             BaseEventData data = GetBaseEventData();
             data.selectedObject = es.currentSelectedGameObject;
