@@ -6,9 +6,10 @@ public class ExtraInventoryController : MonoBehaviour
 
     public bool addItem(InventoryItem item)
     {
+        bool alreadyHeld = System.Array.Exists(items, x => x.item == item.item);
         for (int i = 0; i < items.Length; ++i)
         {
-            if ((int)items[i].item == 0 && !System.Array.Exists(items, x => x.item == item.item))
+            if ((int)items[i].item == 0 && !alreadyHeld)
             {
                 items[i] = new InventoryItem(item.item, item.total);
                 return true;
