@@ -211,7 +211,7 @@ public static class TitleScene
 		Kit.Button ("YesPurchaseButton", iapCanvas.transform, 540, 300, iap.yesPurchase);
 		Kit.Button ("NoThanksButton", iapCanvas.transform, 740, 300, iap.noThanks);
 
-		Kit.Obj<TALTANORStorageManager> ("TALTANORStorageManager");
+		Kit.Obj<OMOStorageManager> ("OMOStorageManager");
 
 		SteamDetails steam = Kit.Obj<SteamDetails> ("SteamDetails");
 		steam.canvas = Kit.Canvas ("SteamCanvas", steam.transform).gameObject;

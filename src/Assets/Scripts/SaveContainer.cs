@@ -44,7 +44,7 @@ public class SaveContainer {
 		}
 		ids.Sort ();
 		foreach (int fileId in ids) {
-			TALTANORStorageManager.LoadString ("save" + fileId, delegate(string data) {
+			OMOStorageManager.LoadString ("save" + fileId, delegate(string data) {
 				if (data != null) {
 					saves.Add (JsonSerializer.Deserialize<SaveContainer> (data, jsonOptions));
 				}
@@ -104,7 +104,7 @@ public class SaveContainer {
 		id = currentId;
 		playerPositionX = playerPosition.x;
 		playerPositionY = playerPosition.y;
-		TALTANORStorageManager.SaveString (JsonSerializer.Serialize (this, jsonOptions), "save" + id, onFileSaved, ".json");
+		OMOStorageManager.SaveString (JsonSerializer.Serialize (this, jsonOptions), "save" + id, onFileSaved, ".json");
 		for (int i = 0; i < saves.Count; i++) {
 			if (saves [i].id == id) {
 				saves [i] = this;
@@ -115,11 +115,11 @@ public class SaveContainer {
 	}
 
 	public void saveScreenShot(Texture2D shot){
-		TALTANORStorageManager.SaveBytes (shot.EncodeToPNG (), "save" + currentId, onFileSaved, ".png");
+		OMOStorageManager.SaveBytes (shot.EncodeToPNG (), "save" + currentId, onFileSaved, ".png");
 	}
 
 	public void loadScreenShotInto(Image image){
-		TALTANORStorageManager.LoadBytes ("save" + id, delegate(byte[] bytes) {
+		OMOStorageManager.LoadBytes ("save" + id, delegate(byte[] bytes) {
 			if (bytes != null) {
 				Texture2D tex = new Texture2D (2, 2);
 				tex.LoadImage (bytes);
@@ -134,8 +134,8 @@ public class SaveContainer {
 	}
 
 	public void deleteSelf(){
-		TALTANORStorageManager.DeleteFile ("save" + id, onFileSaved, ".json");
-		TALTANORStorageManager.DeleteFile ("save" + id, onFileSaved, ".png");
+		OMOStorageManager.DeleteFile ("save" + id, onFileSaved, ".json");
+		OMOStorageManager.DeleteFile ("save" + id, onFileSaved, ".png");
 		saves.Remove (this);
 	}
 

@@ -10,7 +10,7 @@ public class OMOPlayerPrefs
 	
 	public static void InitPlayerPrefs (Action<bool> finishLoading)
 	{
-		TALTANORStorageManager.LoadString ("playerprefs", delegate(string data) {
+		OMOStorageManager.LoadString ("playerprefs", delegate(string data) {
 			
 			if (data == null) {	
 				Debug.Log ("Loaded No Player Prefs");
@@ -36,7 +36,7 @@ public class OMOPlayerPrefs
 	public static void SavePlayerPrefs ()
 	{	
 		Debug.Log ("Saving Player Prefs");
-		TALTANORStorageManager.SaveString (prefs.getDataString (), "playerprefs", SavedPlayerPrefs, String.Empty);
+		OMOStorageManager.SaveString (prefs.getDataString (), "playerprefs", SavedPlayerPrefs, String.Empty);
 	}
 	
 	static void SavedPlayerPrefs (bool b)

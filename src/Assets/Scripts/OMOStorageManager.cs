@@ -8,10 +8,10 @@ using System.Text;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 using UnityPluginLog;
-public class TALTANORStorageManager : MonoBehaviour
+public class OMOStorageManager : MonoBehaviour
 {
     private bool setUp;
-    private static TALTANORStorageManager instance;
+    private static OMOStorageManager instance;
     private string mainUserUId;
     private TitleStorage mTitleStorage;
     void Awake()
