@@ -550,133 +550,133 @@ public class DayController : MonoBehaviour, ProgressListener
 			switch(name){
 			case "TreeA":
 			case "TreeASnow":
-				camp.objects.Add (new SaveObject (0,(objectSpawner.GetChild(i).tag=="Tree").ToString(), objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.TreeA,(objectSpawner.GetChild(i).tag=="Tree").ToString(), objectSpawner.GetChild(i).transform.position));
 				break;
 			case "TreeB":
 			case "TreeBSnow":	
-				camp.objects.Add (new SaveObject (1, (objectSpawner.GetChild(i).tag=="Tree").ToString(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.TreeB, (objectSpawner.GetChild(i).tag=="Tree").ToString(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "TreeC":
 			case "TreeCSnow":
-				camp.objects.Add (new SaveObject (2, (objectSpawner.GetChild(i).tag=="Tree").ToString(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.TreeC, (objectSpawner.GetChild(i).tag=="Tree").ToString(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "TreeD":
 			case "TreeDSnow":
-				camp.objects.Add (new SaveObject (3, (objectSpawner.GetChild(i).tag=="Tree").ToString(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.TreeD, (objectSpawner.GetChild(i).tag=="Tree").ToString(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "BerryBush":
 			case "BerryBushSnow":
-				camp.objects.Add (new SaveObject (4, (objectSpawner.GetChild(i).tag=="BerryBush").ToString(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.BerryBush, (objectSpawner.GetChild(i).tag=="BerryBush").ToString(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "BanesBerryBush":
-				camp.objects.Add (new SaveObject (30, (objectSpawner.GetChild(i).tag=="BerryBush").ToString(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.BanesBerryBush, (objectSpawner.GetChild(i).tag=="BerryBush").ToString(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "LingonBerryBush":
-				camp.objects.Add (new SaveObject (26, (objectSpawner.GetChild(i).tag=="BerryBush").ToString(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.LingonBerryBush, (objectSpawner.GetChild(i).tag=="BerryBush").ToString(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "BunnyHole":
 			case "BunnyHoleSnow":
 				int totalInHole = objectSpawner.GetChild(i).transform.GetComponent<BunnyHoleController>().totalBunniesInHole+objectSpawner.GetChild(i).transform.childCount;
-				camp.objects.Add (new SaveObject (5,""+totalInHole, objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.BunnyHole,""+totalInHole, objectSpawner.GetChild(i).transform.position));
 				break;
 			case "LemmingHole":
 				int totalLemmingInHole = objectSpawner.GetChild(i).transform.GetComponent<BunnyHoleController>().totalBunniesInHole+objectSpawner.GetChild(i).transform.childCount;
-				camp.objects.Add (new SaveObject (27,""+totalLemmingInHole, objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.LemmingHole,""+totalLemmingInHole, objectSpawner.GetChild(i).transform.position));
 				break;
 			case "GrassClump":
-				camp.objects.Add (new SaveObject (6,"", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.GrassClump,"", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "FallenTree":
 			case "SnowFallenTree":	
-				camp.objects.Add (new SaveObject (7,"", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.FallenTree,"", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "BigRock":
-				camp.objects.Add (new SaveObject (9,"", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.BigRock,"", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Butterfly":
-				camp.objects.Add (new SaveObject (8,""+objectSpawner.GetChild(i).transform.GetComponent<ButterflyController>().type, objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Butterfly,""+objectSpawner.GetChild(i).transform.GetComponent<ButterflyController>().type, objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Fox":
-				camp.objects.Add (new SaveObject (12,"", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Fox,"", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Deer":
-				camp.objects.Add (new SaveObject (18,"", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Deer,"", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "DallSheep":
-				camp.objects.Add (new SaveObject (23,"", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.DallSheep,"", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Squirrel":
-				camp.objects.Add (new SaveObject (14,"", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Squirrel,"", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Rock1":
 			case "Rock1Snow":
-				camp.objects.Add (new SaveObject (11,"1", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Rock,"1", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Rock2":
 			case "Rock2Snow":
-				camp.objects.Add (new SaveObject (11,"2", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Rock,"2", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Rock3":
 			case "Rock3Snow":
-				camp.objects.Add (new SaveObject (11,"3", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Rock,"3", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Flower1":
-				camp.objects.Add (new SaveObject (10,"1", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Flower,"1", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Flower2":
-				camp.objects.Add (new SaveObject (10,"2", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Flower,"2", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Flower3":
-				camp.objects.Add (new SaveObject (10,"3", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Flower,"3", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Flower4":
-				camp.objects.Add (new SaveObject (10,"4", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Flower,"4", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Flower5":
-				camp.objects.Add (new SaveObject (10,"5", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Flower,"5", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Flower6":
-				camp.objects.Add (new SaveObject (10,"6", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Flower,"6", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Trap":
-				camp.objects.Add (new SaveObject (13,""+objectSpawner.GetChild(i).transform.GetComponent<TrapController>().getState(), objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Trap,""+objectSpawner.GetChild(i).transform.GetComponent<TrapController>().getState(), objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Fireweed":
-				camp.objects.Add (new SaveObject (15,""+objectSpawner.GetChild(i).transform.GetComponent<FireweedController>().getState(), objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Fireweed,""+objectSpawner.GetChild(i).transform.GetComponent<FireweedController>().getState(), objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Snare":
-				camp.objects.Add (new SaveObject (16,""+objectSpawner.GetChild(i).transform.GetComponent<SnareController>().getState(), objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.Snare,""+objectSpawner.GetChild(i).transform.GetComponent<SnareController>().getState(), objectSpawner.GetChild(i).transform.position));
 				break;
 			case "FlintRock":
-				camp.objects.Add (new SaveObject (17,"", objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject ((int)SaveObject.Object.FlintRock,"", objectSpawner.GetChild(i).transform.position));
 				break;
 			case "RockGrassClumpA":
-				camp.objects.Add (new SaveObject(19,"",objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject((int)SaveObject.Object.RockGrassClumpA,"",objectSpawner.GetChild(i).transform.position));
 				break;
 			case "RockGrassClumpB":
-				camp.objects.Add (new SaveObject(20,"",objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject((int)SaveObject.Object.RockGrassClumpB,"",objectSpawner.GetChild(i).transform.position));
 				break;
 			case "RockGrassClumpC":	
-				camp.objects.Add (new SaveObject(24,"",objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject((int)SaveObject.Object.RockGrassClumpC,"",objectSpawner.GetChild(i).transform.position));
 				break;
 			case "AlpineFlowerGroup":
-				camp.objects.Add (new SaveObject(25,objectSpawner.GetChild(i).GetComponent<AlpineFlowerGroup>().getAttributes(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject((int)SaveObject.Object.AlpineFlowerGroup,objectSpawner.GetChild(i).GetComponent<AlpineFlowerGroup>().getAttributes(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "FoodCache":
-				camp.objects.Add (new SaveObject(22,objectSpawner.GetChild(i).GetComponent<ExtraInventoryController>().getAttributes(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject((int)SaveObject.Object.FoodCache,objectSpawner.GetChild(i).GetComponent<ExtraInventoryController>().getAttributes(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "IceHole":
-				camp.objects.Add (new SaveObject(28,""+objectSpawner.GetChild(i).GetComponent<IceHoleController>().getAttributes(),objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject((int)SaveObject.Object.IceHole,""+objectSpawner.GetChild(i).GetComponent<IceHoleController>().getAttributes(),objectSpawner.GetChild(i).transform.position));
 				break;
 			case "Ptarmigan":
-				camp.objects.Add (new SaveObject(29,"",objectSpawner.GetChild(i).transform.position));
+				camp.objects.Add (new SaveObject((int)SaveObject.Object.Ptarmigan,"",objectSpawner.GetChild(i).transform.position));
 				break;
 			}
 		}
 
 		foreach (ExtraInventoryController obj in GameObject.FindObjectsOfType (typeof(ExtraInventoryController))) {
 			if(obj.GetComponent<SpriteRenderer>()==null){
-				camp.objects.Add (new SaveObject(21,obj.getAttributes(),obj.transform.position));
+				camp.objects.Add (new SaveObject((int)SaveObject.Object.ExtraInventory,obj.getAttributes(),obj.transform.position));
 			}
 		}
 
