@@ -560,9 +560,9 @@ public class ActionItem {
 				}
 				return willPlace;
 			case Action.WalkAndPlaceSnare:
-				bool isDoingSetTrapSnake = false;
+				bool isDoingSetTrapSnare = false;
 				if (items [HUDController.equipedIndex].item == InventoryItem.Item.Snare) {
-					isDoingSetTrapSnake = true;
+					isDoingSetTrapSnare = true;
 				}
 				Vector3 worldPosition2 = Camera.main.ScreenToWorldPoint (InputController.instance.displayInput.point);
 				if (InputController.getInput () == InputController.InputType.Controller && !InputController.instance.isCursorActive()) {
@@ -577,7 +577,7 @@ public class ActionItem {
 					}
 				}
 				Transform willPlace2 = null;
-				if (isDoingSetTrapSnake && canDoIt2) {
+				if (isDoingSetTrapSnare && canDoIt2) {
 					willPlace2= HUDController.instance.getAimAt (worldPosition2, true);
 				}
 				return willPlace2;

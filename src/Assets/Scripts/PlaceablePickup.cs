@@ -40,7 +40,7 @@ public class PlaceablePickup : SeasonObject
                                 {
                                     if (!mustBeLongPress || Time.time - lastPressOn > pressLength)
                                     {
-                                        if (!hudController.dragging && !HUDController.instance.isClickingOnBackbackHUD(InputController.instance.displayInput.point))
+                                        if (!hudController.dragging && !HUDController.instance.isClickingOnBackpackHUD(InputController.instance.displayInput.point))
                                         {
                                             if (hudController.open)
                                             {

@@ -73,7 +73,7 @@ public class HUDController : MonoBehaviour
     public Transform eatObjectTransform;
     public Color eatBerryColor, eatMeatColor;
 
-    private ActionItem currententlyPerformingAction;
+    private ActionItem currentlyPerformingAction;
     private Transform currentlyPerformingObject;
     private string currentlyPerformingRoutine;
     private bool currentlyPerformingUseItem;
@@ -275,7 +275,7 @@ public class HUDController : MonoBehaviour
             StopCoroutine(currentlyPerformingRoutine);
             if (!currentlyPerformingUseItem)
             {
-                switch (currententlyPerformingAction.action)
+                switch (currentlyPerformingAction.action)
                 {
                     case ActionItem.Action.CookRabbit:
                         if (!addItem(new InventoryItem(InventoryItem.Item.RawRabbit, 1), true))
@@ -389,7 +389,7 @@ public class HUDController : MonoBehaviour
                 }
             }
             stopEating();
-            switch (currententlyPerformingAction.action)
+            switch (currentlyPerformingAction.action)
             {
                 case ActionItem.Action.UseFireBow:
                     smoke.gameObject.SetActive(false);
@@ -521,7 +521,7 @@ public class HUDController : MonoBehaviour
                         Debug.Log(hit.collider.transform.tag);
                         if (hit.collider.transform.tag != "CraftingItem")
                         {
-                            if (isTemporaryItem(hit.collider.transform) || (Vector2.Distance(transform.position, hit.collider.transform.position) < grabDroppedItemDistance && !isClickingOnBackbackHUD(InputController.instance.displayInput.point)))
+                            if (isTemporaryItem(hit.collider.transform) || (Vector2.Distance(transform.position, hit.collider.transform.position) < grabDroppedItemDistance && !isClickingOnBackpackHUD(InputController.instance.displayInput.point)))
                             {
 
                                 StartCoroutine(startDrag(hit.collider.transform));
@@ -576,7 +576,7 @@ public class HUDController : MonoBehaviour
         keyPressEquip();
     }
 
-    public bool isClickingOnBackbackHUD(Vector2 displayPoint)
+    public bool isClickingOnBackpackHUD(Vector2 displayPoint)
     {
         RaycastHit2D[] hits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(InputController.instance.displayInput.point), Vector2.zero, 0f, 1024);
 
@@ -945,11 +945,11 @@ public class HUDController : MonoBehaviour
         {
             PlayerNudger.instance.performedAnAction();
             GoogleAnalytics.logScreen(action.action.ToString());
-            this.currententlyPerformingAction = action;
+            this.currentlyPerformingAction = action;
             this.currentlyPerformingObject = objectTransform;
             this.currentlyPerformingUseItem = useItem;
             performingAction = true;
-            switch (currententlyPerformingAction.action)
+            switch (currentlyPerformingAction.action)
             {
                 case ActionItem.Action.Nothing:
                     endPerformAction();
@@ -1060,7 +1060,7 @@ public class HUDController : MonoBehaviour
         playerController.canAnimate = true;
         playerController.canControl = true;
         playerController.canOverrideAction = true;
-        DayController.instance.modifyFatigue(-getActionFatigue(currententlyPerformingAction, currentlyPerformingObject));
+        DayController.instance.modifyFatigue(-getActionFatigue(currentlyPerformingAction, currentlyPerformingObject));
     }
 
     public float getWeight()
@@ -1684,7 +1684,7 @@ public class HUDController : MonoBehaviour
     private IEnumerator chopDownTree()
     {
         currentlyPerformingRoutine = "chopDownTree";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform tree = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -1742,7 +1742,7 @@ public class HUDController : MonoBehaviour
     private IEnumerator pickBerries()
     {
         currentlyPerformingRoutine = "pickBerries";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform berryBush = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -1806,7 +1806,7 @@ public class HUDController : MonoBehaviour
     private IEnumerator pickFireweed()
     {
         currentlyPerformingRoutine = "pickFireweed";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform fireweed = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -1858,7 +1858,7 @@ public class HUDController : MonoBehaviour
         currentlyPerformingRoutine = "eatObject";
         playerController.canControl = false;
         playerController.canOverrideAction = true;
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
 
         if (open)
         {
@@ -1958,7 +1958,7 @@ public class HUDController : MonoBehaviour
     {
         Debug.Log("Firing Sling Shot!");
         currentlyPerformingRoutine = "fireSlingshot";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform aimAt = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -2030,7 +2030,7 @@ public class HUDController : MonoBehaviour
     {
         Debug.Log("Firing Bow Arrow!");
         currentlyPerformingRoutine = "fireBowArrow";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform aimAt = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -2104,7 +2104,7 @@ public class HUDController : MonoBehaviour
     {
         Debug.Log("Cast Fishing Rod!");
         currentlyPerformingRoutine = "castFishingRod";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform aimAt = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -2294,7 +2294,7 @@ public class HUDController : MonoBehaviour
     {
         Debug.Log("Use Fire Bow!");
         currentlyPerformingRoutine = "useFireBow";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform firePit = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -2358,7 +2358,7 @@ public class HUDController : MonoBehaviour
     {
         Debug.Log("Chop Hole In Ice!");
         currentlyPerformingRoutine = "chopHoleInIce";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform iceHole = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -2412,7 +2412,7 @@ public class HUDController : MonoBehaviour
     {
         Debug.Log("Chop Hole In Ice!");
         currentlyPerformingRoutine = "iceFish";
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform iceHole = currentlyPerformingObject;
 
         playerController.canControl = false;
@@ -2917,7 +2917,7 @@ public class HUDController : MonoBehaviour
     {
         currentlyPerformingRoutine = "walkAndPerformAction";
         bool useItem = currentlyPerformingUseItem;
-        ActionItem action = currententlyPerformingAction;
+        ActionItem action = currentlyPerformingAction;
         Transform objectTransform = currentlyPerformingObject;
 
         playerController.canControl = false;
