@@ -719,7 +719,7 @@ public static class CampHud
 		Kit.Renderer (sprite, "BobberAboveWater", "Objects").sortingOrder = 20;
 		b.bobberSprite = sprite.transform;
 		GameObject hook = Kit.Obj ("Hook", go.transform, 0, -0.4f);
-		hook.tag = "Hook"; // the fish find it by its tag (FishController.isHookNear)
+		hook.tag = "Hook"; // the fish find it by its tag (FishController.getBobberNear)
 		CircleCollider2D hookCollider = hook.AddComponent<CircleCollider2D> ();
 		hookCollider.radius = 0.1f;
 		hookCollider.isTrigger = true;

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class CutSceneSpawner : MonoBehaviour
 {
-    float lastObj = 0;
+    float lastSpawnTime = 0;
     public float spawnRate = 1;
     public Sprite[] sprites;
     public AnimationCurve scaleCurve;
@@ -30,9 +30,9 @@ public class CutSceneSpawner : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (getTime() - lastObj > spawnRate)
+        if (getTime() - lastSpawnTime > spawnRate)
         {
-            lastObj = getTime();
+            lastSpawnTime = getTime();
 
             CutSceneObject obj = CutSceneObject.getCutSceneObject();
             obj.activeObject(Random.Range(-10f, 10f), 0, getRandomObjSprite(), scaleCurve, ySpeedCurve, xRate);

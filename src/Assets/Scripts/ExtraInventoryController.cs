@@ -38,15 +38,15 @@ public class ExtraInventoryController : MonoBehaviour
         return ret;
     }
 
-    public void setState(string items)
+    public void setState(string attributes)
     {
         string item = string.Empty;
         string total = string.Empty;
         bool totalMode = false;
         int count = 0;
-        for (int i = 0; i < items.Length; ++i)
+        for (int i = 0; i < attributes.Length; ++i)
         {
-            if (items[i] == '!')
+            if (attributes[i] == '!')
             {
                 this.items[count] = new InventoryItem((InventoryItem.Item)int.Parse(item), int.Parse(total));
                 ++count;
@@ -54,14 +54,14 @@ public class ExtraInventoryController : MonoBehaviour
                 total = string.Empty;
                 totalMode = false;
             }
-            else if (items[i] == '*')
+            else if (attributes[i] == '*')
             {
                 totalMode = true;
             }
             else if (totalMode)
-                total += items[i];
+                total += attributes[i];
             else
-                item += items[i];
+                item += attributes[i];
         }
     }
 }

@@ -6,7 +6,7 @@ public class FPSController : MonoBehaviour
     [SerializeField]
     private bool show = false;
     public Text tvFPS;
-    float[] lastFPS = new float[120];
+    float[] lastFrameTimes = new float[120];
 
     private void Start()
     {
@@ -16,22 +16,22 @@ public class FPSController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        for (int i = lastFPS.Length - 1; i > 0; --i)
+        for (int i = lastFrameTimes.Length - 1; i > 0; --i)
         {
-            lastFPS[i] = lastFPS[i - 1];
+            lastFrameTimes[i] = lastFrameTimes[i - 1];
         }
-        lastFPS[0] = Time.deltaTime;
+        lastFrameTimes[0] = Time.deltaTime;
 
-        tvFPS.text = "FPS: " + Mathf.RoundToInt(1 / lastFPS[0]) + "; Average: " + Mathf.RoundToInt(1 / getAverageFPS());
+        tvFPS.text = "FPS: " + Mathf.RoundToInt(1 / lastFrameTimes[0]) + "; Average: " + Mathf.RoundToInt(1 / getAverageFrameTime());
     }
 
-    float getAverageFPS()
+    float getAverageFrameTime()
     {
         float total = 0;
-        foreach(float lFPS in lastFPS)
+        foreach(float frameTime in lastFrameTimes)
         {
-            total += lFPS;
+            total += frameTime;
         }
-        return total / (lastFPS.Length);
+        return total / (lastFrameTimes.Length);
     }
 }

@@ -62,14 +62,14 @@ public class FishController : SeasonObject
             while (Vector2.Distance(targetPoint, transform.position) > buffer && bobberNear == null)
             {
                 GetComponent<Rigidbody2D>().velocity = (targetPoint - v3To2(transform.position)).normalized * fishSpeed;
-                bobberNear = isHookNear();
+                bobberNear = getBobberNear();
                 yield return null;
             }
             GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             float pauseTime = Time.time + Random.Range(1, fishWaitTime);
             while (pauseTime > Time.time && bobberNear == null)
             {
-                bobberNear = isHookNear();
+                bobberNear = getBobberNear();
                 yield return null;
             }
             if (bobberNear != null && bobberNear.attackingFish == null)
@@ -153,7 +153,7 @@ public class FishController : SeasonObject
         }
     }
 
-    public BobberController isHookNear()
+    public BobberController getBobberNear()
     {
         Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, hookInterestRadius);
 

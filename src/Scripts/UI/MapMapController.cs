@@ -172,23 +172,23 @@ public class MapMapController : MonoBehaviour {
             return;
         }
         Debug.Log("Try To Go To: " + camp + "," + currentCamp);
-        string text = "Woodland";
+        string levelName = "Woodland";
         switch (camp)
         {
             case 0:
-                text = "Woodland";
+                levelName = "Woodland";
                 break;
             case 1:
-                text = "WoodlandLake";
+                levelName = "WoodlandLake";
                 break;
             case 2:
-                text = "Alpine";
+                levelName = "Alpine";
                 break;
             case 3:
-                text = "Mountain";
+                levelName = "Mountain";
                 break;
             default:
-                text = "Woodland";
+                levelName = "Woodland";
                 break;
         }
 
@@ -213,7 +213,7 @@ public class MapMapController : MonoBehaviour {
                 waitingForResponse = false;
                 confirmed = true;
             }
-            StartCoroutine(loadLevel(text, currentCamp, camp));
+            StartCoroutine(loadLevel(levelName, currentCamp, camp));
         }
     }
 

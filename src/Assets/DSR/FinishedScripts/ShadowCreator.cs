@@ -69,11 +69,11 @@ public class ShadowCreator : MonoBehaviour {
 	/// <summary>
 	/// Sets the shadow sprite.
 	/// </summary>
-	/// <param name="todoSprite">Sprite.</param>
-	public void setShadowSprite (Sprite todoSprite) {
-		sprite = todoSprite;
+	/// <param name="newSprite">Sprite.</param>
+	public void setShadowSprite (Sprite newSprite) {
+		sprite = newSprite;
 		if (shadow != null) {
-			shadow.GetComponent<SpriteRenderer>().sprite = todoSprite;
+			shadow.GetComponent<SpriteRenderer>().sprite = newSprite;
 		}
 	}
 

@@ -30,15 +30,15 @@ public class SunController : MonoBehaviour {
 	void Update () {
 	}
 
-	public Transform addShadow (Transform transform, ShadowCreator creator) {
-		Transform newShadow = Instantiate (baseShadowPrefab, transform.transform.position, Quaternion.identity) as Transform;
+	public Transform addShadow (Transform caster, ShadowCreator creator) {
+		Transform newShadow = Instantiate (baseShadowPrefab, caster.transform.position, Quaternion.identity) as Transform;
 		newShadow.eulerAngles = new Vector3(xRotation,yRotation,0);
-		if (transform.GetComponent<SpriteRenderer>() != null) {
-			newShadow.GetComponent<SpriteRenderer>().sprite = transform.GetComponent<SpriteRenderer>().sprite;
+		if (caster.GetComponent<SpriteRenderer>() != null) {
+			newShadow.GetComponent<SpriteRenderer>().sprite = caster.GetComponent<SpriteRenderer>().sprite;
 		} else {
-			newShadow.GetComponent<SpriteRenderer>().sprite = transform.GetChild(0).GetComponent<SpriteRenderer>().sprite;
+			newShadow.GetComponent<SpriteRenderer>().sprite = caster.GetChild(0).GetComponent<SpriteRenderer>().sprite;
 		}
-		newShadow.parent = transform;
+		newShadow.parent = caster;
 		newShadow.GetComponent<SpriteRenderer>().sortingLayerName = "Shadow";
 		newShadow.tag = "Shadow";
 		return newShadow;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 	
 public class GPInputKeyboardJoystick : GPInputJoystick {
 	
-	public GPInputKeyboardJoystick(KeyCode[] horPos, KeyCode[] horNeg, KeyCode[] verPos, KeyCode[] verNegitive){
+	public GPInputKeyboardJoystick(KeyCode[] horPos, KeyCode[] horNeg, KeyCode[] verPos, KeyCode[] verNeg){
 		xAxis = new GPInputKeyboardButtonAxis(horPos, horNeg);
-		yAxis =  new GPInputKeyboardButtonAxis(verPos, verNegitive);
+		yAxis =  new GPInputKeyboardButtonAxis(verPos, verNeg);
 	}
 
 	public override void process(string pre){

@@ -25,9 +25,9 @@ public class FireweedController : SeasonObject {
         return picked ? 1 : 0;
     }
 
-    public void setState(int open)
+    public void setState(int state)
     {
-        picked = open == 0 ? false : true;
+        picked = state == 0 ? false : true;
         if (picked)
         {
             pickFireWeed();

@@ -46,8 +46,8 @@ public class TrapController : MonoBehaviour {
 		placeablePickup.mustBeLongPress = (state == TrapState.Unset && (HUDController.instance.getEquipedItem () == InventoryItem.Item.Berry || HUDController.instance.getEquipedItem () == InventoryItem.Item.RawRabbit));
 	}
 
-	public bool isSetFor (TrapSetFor trapTrap) {
-		return (transform.tag.Equals ("SetTrap") || transform.tag.Equals ("SetTrapFox")) && setFor == trapTrap;
+	public bool isSetFor (TrapSetFor animal) {
+		return (transform.tag.Equals ("SetTrap") || transform.tag.Equals ("SetTrapFox")) && setFor == animal;
 	}
 	public bool hasRabbit () {
 		return caught == TrapContents.Bunny && hasContents;

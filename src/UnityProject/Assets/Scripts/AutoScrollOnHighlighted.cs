@@ -13,8 +13,8 @@ public class AutoScrollOnHighlighted : MonoBehaviour {
     
     void Update() {
         if(FindObjectOfType<EventSystem>().currentSelectedGameObject != null) {
-            float a = canSee(FindObjectOfType<EventSystem>().currentSelectedGameObject.GetComponent<RectTransform>().position.y, FindObjectOfType<EventSystem>().currentSelectedGameObject.GetComponent<RectTransform>().rect.height);
-            scroll.verticalNormalizedPosition += (scrollStep * a);
+            float direction = getScrollDirection(FindObjectOfType<EventSystem>().currentSelectedGameObject.GetComponent<RectTransform>().position.y, FindObjectOfType<EventSystem>().currentSelectedGameObject.GetComponent<RectTransform>().rect.height);
+            scroll.verticalNormalizedPosition += (scrollStep * direction);
             if(scroll.verticalNormalizedPosition > 1)
                 scroll.verticalNormalizedPosition = 1;
             if(scroll.verticalNormalizedPosition < 0)
@@ -22,7 +22,7 @@ public class AutoScrollOnHighlighted : MonoBehaviour {
         }
     }
 
-    public float canSee(float y, float height) {
+    public float getScrollDirection(float y, float height) {
         y += scrollOffset;
 
         if(y > scroll.GetComponent<RectTransform>().rect.height)

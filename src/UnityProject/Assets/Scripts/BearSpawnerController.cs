@@ -171,20 +171,20 @@ public class BearSpawnerController : MonoBehaviour {
 	}
 
 	private List<Vector2> GetNeededGrid(Vector3 startPosition, Vector3 endPosition){
-		List<Vector2> returnVector = new List<Vector2> ();
+		List<Vector2> lineGrids = new List<Vector2> ();
 
 		int increments = Mathf.RoundToInt ((spawnBearDistance / incrementsBuffer));
 
 		for (int i = 0; i < increments; i++) {
 			Vector3 point = Vector3.Lerp(startPosition, endPosition, i / ((float)increments));
 			Vector2 grid = GetGridPoint(point);
-			if(!returnVector.Contains(grid))
-				returnVector.Add(grid);
+			if(!lineGrids.Contains(grid))
+				lineGrids.Add(grid);
 
 		}
 
 		List<Vector2> allGrids = new List<Vector2> ();
-		foreach (Vector2 v2 in returnVector) {
+		foreach (Vector2 v2 in lineGrids) {
 			if(!allGrids.Contains(v2))
 				allGrids.Add(v2);
 
