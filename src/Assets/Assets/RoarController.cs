@@ -15,9 +15,9 @@ public class RoarController : MonoBehaviour
     #endregion
     #region Roar
 
-    #region SMItion
+    #region Public
 
-    ///! SMI
+    //! Public
     public void startToRoar(Vector2 directionToPlayer)
     {
         StartCoroutine("roar", (int)PlayerController.getDirection(directionToPlayer));

@@ -28,7 +28,7 @@ public class IceHoleController :SeasonObject, ProgressListener{
 	public bool isOpen() {
 		return state >= 2;
 	}
-	public void chipAt(){ //when terminator_ant attacks the ice hole this function to open it up more
+	public void chipAt(){ //when the player attacks the ice hole this function to open it up more
 		state += chipAmount;
 		if (state > 2) { // any opening past the fully open ice hole is just set to fully open
 			state = 2;

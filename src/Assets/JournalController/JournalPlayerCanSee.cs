@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class JournalPlayerCanSee : MonoBehaviour {
 
-	private float distance; //distance that the jouranl_player can see something and deem it worthy of being visited, checked, and erased
-	private Transform player; //var rep for the jouranl_player
+	private float distance; //distance that the player can see something and deem it worthy of being visited, checked, and erased
+	private Transform player; //var rep for the player
 
-	public float minDistance; //the minimum distance that the jouranl_player has to pass in order to be able to mark something off as seen, visited, as checked
-	public JournalItem.CanSeeObject seeObject; //var rep for all of the object the jouranl_player can see in the level (look to jouranl item for the list of possible cases)
+	public float minDistance; //the minimum distance that the player has to pass in order to be able to mark something off as seen, visited, as checked
+	public JournalItem.CanSeeObject seeObject; //var rep for all of the object the player can see in the level (look to journal item for the list of possible cases)
 	
 	// called first
 	void Start () {
