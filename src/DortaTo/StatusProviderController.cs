@@ -96,7 +96,7 @@ public class StatusProviderController : MonoBehaviour {
 			break;
 		case BuffType.Posion:
 			if (DayController.instance.playerPosioned > 0) {
-				show ((float)DayController.instance.playerPosioned / 3f);
+				show (DayController.instance.playerPosioned / 3f);
 			} else {
 				hide ();
 			}		

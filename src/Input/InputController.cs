@@ -47,10 +47,6 @@ public class InputController : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-        PointType main = null;
-        PointType sec = null;
-        
-
         switch (getInput())
         {
             case InputType.Controller:
@@ -62,8 +58,8 @@ public class InputController : MonoBehaviour {
                 break;
         }
 
-        main = new PointType(PointType.PType.Main,false, false,false,  false);
-        sec = new PointType(PointType.PType.Secondary,  false, false,false, false);
+        PointType main = new PointType(PointType.PType.Main,false, false,false,  false);
+        PointType sec = new PointType(PointType.PType.Secondary,  false, false,false, false);
 
 
         displayInput = new DisplayInput(main, sec);
@@ -96,7 +92,7 @@ public class InputController : MonoBehaviour {
         inventory.onUp = false;
         inventory.onDown = false;
 
-        this.eventSyss = FindObjectsOfType<UnityEngine.EventSystems.EventSystem>() as UnityEngine.EventSystems.EventSystem[];
+        this.eventSyss = FindObjectsOfType<UnityEngine.EventSystems.EventSystem>();
 
         InputController.instance = this;
 	}

@@ -9,7 +9,7 @@ public class ExtraInventoryController : MonoBehaviour
         bool alreadyHeld = System.Array.Exists(items, x => x.item == item.item);
         for (int i = 0; i < items.Length; ++i)
         {
-            if ((int)items[i].item == 0 && !alreadyHeld)
+            if (items[i].item == InventoryItem.Item.Nothing && !alreadyHeld)
             {
                 items[i] = new InventoryItem(item.item, item.total);
                 return true;

@@ -103,7 +103,7 @@ public class ObjectSpawner : MonoBehaviour {
 				Debug.Log ("Say you passed the journey!");
 				dayController.dayNumber = saveLoad.dayNumber;
 				dayController.totalSecs = saveLoad.secondsPlayed;
-				dayController.season = (SeasonObject.Season) (saveLoad.winter ? 1 : 0);
+				dayController.season = saveLoad.winter ? SeasonObject.Season.Winter : SeasonObject.Season.Summer;
 				hudController.hasBackPackAddOn = saveLoad.hasBackpackAddOn;
 
 				FireController fireController = GameObject.Find("FirePit").transform.GetComponent<FireController> ();

@@ -190,7 +190,7 @@ public class BearController : MonoBehaviour
                     // Add Treats For Soft Mauling
                     if (maulPlayer == 1)
                     {
-                        InventoryItemIndex[] items = (InventoryItemIndex[])GameObject.FindObjectsOfType<InventoryItemIndex>();
+                        InventoryItemIndex[] items = GameObject.FindObjectsOfType<InventoryItemIndex>();
 
                         // Check For Treats
                         foreach (InventoryItemIndex item in items)

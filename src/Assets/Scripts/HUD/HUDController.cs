@@ -964,28 +964,28 @@ public class HUDController : MonoBehaviour
                     StartCoroutine("pickFireweed");
                     break;
                 case ActionItem.Action.EatRabbit:
-                    StartCoroutine("eatObject", inventorySprites[(int)new InventoryItem(InventoryItem.Item.CookedRabbit, 1).item]);
+                    StartCoroutine("eatObject", inventorySprites[(int)InventoryItem.Item.CookedRabbit]);
                     break;
                 case ActionItem.Action.EatFish:
-                    StartCoroutine("eatObject", inventorySprites[(int)new InventoryItem(InventoryItem.Item.CookedFish, 1).item]);
+                    StartCoroutine("eatObject", inventorySprites[(int)InventoryItem.Item.CookedFish]);
                     break;
                 case ActionItem.Action.EatDeerMeat:
-                    StartCoroutine("eatObject", inventorySprites[(int)new InventoryItem(InventoryItem.Item.CookedDeerMeet, 1).item]);
+                    StartCoroutine("eatObject", inventorySprites[(int)InventoryItem.Item.CookedDeerMeet]);
                     break;
                 case ActionItem.Action.EatBanesBerry:
-                    StartCoroutine("eatObject", inventorySprites[(int)new InventoryItem(InventoryItem.Item.BanesBerry, 1).item]);
+                    StartCoroutine("eatObject", inventorySprites[(int)InventoryItem.Item.BanesBerry]);
                     break;
                 case ActionItem.Action.EatFireWeed:
-                    StartCoroutine("eatObject", inventorySprites[(int)new InventoryItem(InventoryItem.Item.Fireweed, 1).item]);
+                    StartCoroutine("eatObject", inventorySprites[(int)InventoryItem.Item.Fireweed]);
                     break;
                 case ActionItem.Action.EatBerry:
-                    StartCoroutine("eatObject", inventorySprites[(int)new InventoryItem(InventoryItem.Item.Berry, 1).item]);
+                    StartCoroutine("eatObject", inventorySprites[(int)InventoryItem.Item.Berry]);
                     break;
                 case ActionItem.Action.EatFox:
-                    StartCoroutine("eatObject", inventorySprites[(int)new InventoryItem(InventoryItem.Item.CookedFox, 1).item]);
+                    StartCoroutine("eatObject", inventorySprites[(int)InventoryItem.Item.CookedFox]);
                     break;
                 case ActionItem.Action.EatEnergyBar:
-                    StartCoroutine("eatObject", inventorySprites[(int)new InventoryItem(InventoryItem.Item.EnergyBar, 1).item]);
+                    StartCoroutine("eatObject", inventorySprites[(int)InventoryItem.Item.EnergyBar]);
                     break;
                 case ActionItem.Action.PickUpItem:
                 case ActionItem.Action.SetTrap:
@@ -2598,8 +2598,7 @@ public class HUDController : MonoBehaviour
 
         if (doItemDropAction)
         {
-            RaycastHit2D[] hits = new RaycastHit2D[0];
-            hits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(InputController.instance.displayInput.point), Vector2.zero);
+            RaycastHit2D[] hits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(InputController.instance.displayInput.point), Vector2.zero);
 
             switch (item.transform.GetComponent<InventoryItemIndex>().item.item)
             {

@@ -55,8 +55,7 @@ public class MenuController : MonoBehaviour {
         StartCoroutine(splashScreen());
         GoogleAnalytics.logScreen("Menu");
 
-        bool b = false;
-        restoreiOS.gameObject.SetActive(b);
+        restoreiOS.gameObject.SetActive(false);
 
     }
 
