@@ -449,53 +449,53 @@ public static class CampHud
 	static float[] ItemWeights ()
 	{
 		float[] w = new float[Enum.GetValues (typeof(InventoryItem.Item)).Length];
-		W (w, InventoryItem.Item.Nothing, 0);
-		W (w, InventoryItem.Item.Axe, 2);
-		W (w, InventoryItem.Item.Log, 1);
-		W (w, InventoryItem.Item.Berry, 0.05f);
-		W (w, InventoryItem.Item.Stick, 0.2f);
-		W (w, InventoryItem.Item.Trap, 1.6f);
-		W (w, InventoryItem.Item.RawRabbit, 0.5f);
-		W (w, InventoryItem.Item.CookedRabbit, 0.4f);
-		W (w, InventoryItem.Item.BigRock, 1);
-		W (w, InventoryItem.Item.Match, 0.01f);
-		W (w, InventoryItem.Item.RawFox, 0.8f);
-		W (w, InventoryItem.Item.CookedFox, 0.6f);
-		W (w, InventoryItem.Item.Fur, 0.2f);
-		W (w, InventoryItem.Item.Thread, 0.05f);
-		W (w, InventoryItem.Item.Blanket, 1);
-		W (w, InventoryItem.Item.EnergyBar, 0.1f);
-		W (w, InventoryItem.Item.SlingShot, 0.3f);
-		W (w, InventoryItem.Item.Pebble, 0.1f);
-		W (w, InventoryItem.Item.Bow, 0.5f);
-		W (w, InventoryItem.Item.Arrow, 0.1f);
-		W (w, InventoryItem.Item.FoxPelt, 0.4f);
-		W (w, InventoryItem.Item.FoxHat, 0.3f);
-		W (w, InventoryItem.Item.Snare, 0.3f);
-		W (w, InventoryItem.Item.Fireweed, 0.1f);
-		W (w, InventoryItem.Item.Rope, 0.2f);
-		W (w, InventoryItem.Item.Feather, 0.01f);
-		W (w, InventoryItem.Item.ArrowHead, 0.05f);
-		W (w, InventoryItem.Item.FlintRock, 0.3f);
-		W (w, InventoryItem.Item.FishingLure, 0.05f);
-		W (w, InventoryItem.Item.EarthWorm, 0.01f);
-		W (w, InventoryItem.Item.FishingPole, 0.5f);
-		W (w, InventoryItem.Item.RawFish, 0.5f);
-		W (w, InventoryItem.Item.CookedFish, 0.4f);
-		W (w, InventoryItem.Item.RawDeerMeet, 1.5f);
-		W (w, InventoryItem.Item.CookedDeerMeet, 1.2f);
-		W (w, InventoryItem.Item.DeerHide, 1);
-		W (w, InventoryItem.Item.DeerJacket, 1);
-		W (w, InventoryItem.Item.FireBow, 0.6f);
-		W (w, InventoryItem.Item.SheepSkin, 1);
-		W (w, InventoryItem.Item.BackpackAddOn, 0.5f);
-		W (w, InventoryItem.Item.BanesBerry, 0.05f);
-		W (w, InventoryItem.Item.DamagedJacket, 1);
-		W (w, InventoryItem.Item.DamagedHat, 0.3f);
+		SetWeight (w, InventoryItem.Item.Nothing, 0);
+		SetWeight (w, InventoryItem.Item.Axe, 2);
+		SetWeight (w, InventoryItem.Item.Log, 1);
+		SetWeight (w, InventoryItem.Item.Berry, 0.05f);
+		SetWeight (w, InventoryItem.Item.Stick, 0.2f);
+		SetWeight (w, InventoryItem.Item.Trap, 1.6f);
+		SetWeight (w, InventoryItem.Item.RawRabbit, 0.5f);
+		SetWeight (w, InventoryItem.Item.CookedRabbit, 0.4f);
+		SetWeight (w, InventoryItem.Item.BigRock, 1);
+		SetWeight (w, InventoryItem.Item.Match, 0.01f);
+		SetWeight (w, InventoryItem.Item.RawFox, 0.8f);
+		SetWeight (w, InventoryItem.Item.CookedFox, 0.6f);
+		SetWeight (w, InventoryItem.Item.Fur, 0.2f);
+		SetWeight (w, InventoryItem.Item.Thread, 0.05f);
+		SetWeight (w, InventoryItem.Item.Blanket, 1);
+		SetWeight (w, InventoryItem.Item.EnergyBar, 0.1f);
+		SetWeight (w, InventoryItem.Item.SlingShot, 0.3f);
+		SetWeight (w, InventoryItem.Item.Pebble, 0.1f);
+		SetWeight (w, InventoryItem.Item.Bow, 0.5f);
+		SetWeight (w, InventoryItem.Item.Arrow, 0.1f);
+		SetWeight (w, InventoryItem.Item.FoxPelt, 0.4f);
+		SetWeight (w, InventoryItem.Item.FoxHat, 0.3f);
+		SetWeight (w, InventoryItem.Item.Snare, 0.3f);
+		SetWeight (w, InventoryItem.Item.Fireweed, 0.1f);
+		SetWeight (w, InventoryItem.Item.Rope, 0.2f);
+		SetWeight (w, InventoryItem.Item.Feather, 0.01f);
+		SetWeight (w, InventoryItem.Item.ArrowHead, 0.05f);
+		SetWeight (w, InventoryItem.Item.FlintRock, 0.3f);
+		SetWeight (w, InventoryItem.Item.FishingLure, 0.05f);
+		SetWeight (w, InventoryItem.Item.EarthWorm, 0.01f);
+		SetWeight (w, InventoryItem.Item.FishingPole, 0.5f);
+		SetWeight (w, InventoryItem.Item.RawFish, 0.5f);
+		SetWeight (w, InventoryItem.Item.CookedFish, 0.4f);
+		SetWeight (w, InventoryItem.Item.RawDeerMeet, 1.5f);
+		SetWeight (w, InventoryItem.Item.CookedDeerMeet, 1.2f);
+		SetWeight (w, InventoryItem.Item.DeerHide, 1);
+		SetWeight (w, InventoryItem.Item.DeerJacket, 1);
+		SetWeight (w, InventoryItem.Item.FireBow, 0.6f);
+		SetWeight (w, InventoryItem.Item.SheepSkin, 1);
+		SetWeight (w, InventoryItem.Item.BackpackAddOn, 0.5f);
+		SetWeight (w, InventoryItem.Item.BanesBerry, 0.05f);
+		SetWeight (w, InventoryItem.Item.DamagedJacket, 1);
+		SetWeight (w, InventoryItem.Item.DamagedHat, 0.3f);
 		return w;
 	}
 
-	static void W (float[] w, InventoryItem.Item item, float weight)
+	static void SetWeight (float[] w, InventoryItem.Item item, float weight)
 	{
 		w [(int)item] = weight;
 	}

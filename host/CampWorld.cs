@@ -189,7 +189,7 @@ public static class CampWorld
 		Transform track = Track ();
 
 		foreach (string n in new[] { "TreeA", "TreeB", "TreeC", "TreeD" }) {
-			GameObject t = P (n, n + "_Summer", "Objects", "Tree");
+			GameObject t = AddPrefab (n, n + "_Summer", "Objects", "Tree");
 			Circle (t, 0.5f, false, 0.5f); // the trunk
 			TreeController tc = t.AddComponent<TreeController> ();
 			tc.sprites = Seasons (n);
@@ -215,7 +215,7 @@ public static class CampWorld
 			Plain ("Flower" + i, "Objects", 0.5f, 0.5f, false, "Flower");
 		}
 		GameObject alpineFlower = Plain ("AlpineFlower", "Objects", 0.3f, 0.3f, false, "Flower");
-		GameObject afg = P ("AlpineFlowerGroup", null);
+		GameObject afg = AddPrefab ("AlpineFlowerGroup", null);
 		AlpineFlowerGroup group = afg.AddComponent<AlpineFlowerGroup> ();
 		group.flowerGroupA = Kit.Sprites ("AlpineFlowerA", 3);
 		group.flowerGroupB = Kit.Sprites ("AlpineFlowerB", 3);
@@ -240,7 +240,7 @@ public static class CampWorld
 		Storage ("FoodCache", true);
 		Butterfly ();
 
-		GameObject weed = P ("Fireweed", "Fireweed0", "Objects", "Fireweed");
+		GameObject weed = AddPrefab ("Fireweed", "Fireweed0", "Objects", "Fireweed");
 		Circle (weed, 0.35f, true, 0.4f);
 		FireweedController fw = weed.AddComponent<FireweedController> ();
 		fw.fireweedSprites = Kit.Sprites ("Fireweed", 3);
@@ -268,7 +268,7 @@ public static class CampWorld
 		LakePrefabs ();
 	}
 
-	static GameObject P (string name, string sprite, string layer = "Objects", string tag = null)
+	static GameObject AddPrefab (string name, string sprite, string layer = "Objects", string tag = null)
 	{
 		GameObject go = Kit.Prefab (name, holder);
 		if (sprite != null) {
@@ -351,7 +351,7 @@ public static class CampWorld
 	// A decoration with a summer and a winter sprite.
 	static GameObject Plain (string name, string layer, float w, float h, bool blocks, string tag)
 	{
-		GameObject go = P (name, name + "_Summer", layer, tag);
+		GameObject go = AddPrefab (name, name + "_Summer", layer, tag);
 		go.AddComponent<BasicSeasonObject> ().sprites = Seasons (name);
 		if (w > 0) {
 			if (blocks) {
@@ -365,7 +365,7 @@ public static class CampWorld
 
 	static void Bush (string name, InventoryItem.Item berry, JournalItem.CanSeeObject? see)
 	{
-		GameObject go = P (name, name + "_Berries", "Objects", "BerryBush");
+		GameObject go = AddPrefab (name, name + "_Berries", "Objects", "BerryBush");
 		Circle (go, 0.5f, true, 0.4f);
 		BerryController bc = go.AddComponent<BerryController> ();
 		bc.bush = Kit.Sprite (name + "_Picked");
@@ -379,7 +379,7 @@ public static class CampWorld
 	// Something the player taps to carry it into the bag (PlaceablePickup).
 	static GameObject Pickup (string name, InventoryItem.Item item, float radius, bool rock)
 	{
-		GameObject go = P (name, name, "GroundObjects");
+		GameObject go = AddPrefab (name, name, "GroundObjects");
 		Circle (go, radius, true);
 		PlaceablePickup pp = rock ? go.AddComponent<RockPlaceablePickup> () : go.AddComponent<PlaceablePickup> ();
 		pp.item = new InventoryItem (item, 1);
@@ -389,7 +389,7 @@ public static class CampWorld
 
 	static void Trap ()
 	{
-		GameObject go = P ("Trap", "TrapUnset", "GroundObjects", "UnsetTrap");
+		GameObject go = AddPrefab ("Trap", "TrapUnset", "GroundObjects", "UnsetTrap");
 		Box (go, 0.8f, 0.6f, true);
 		PlaceablePickup pp = go.AddComponent<PlaceablePickup> ();
 		pp.item = new InventoryItem (InventoryItem.Item.Trap, 1);
@@ -406,7 +406,7 @@ public static class CampWorld
 	static void Snare ()
 	{
 		// a snare is set down set (nothing in the code sets one; a sprung one stays unset until picked up)
-		GameObject go = P ("Snare", "SnareSet", "GroundObjects");
+		GameObject go = AddPrefab ("Snare", "SnareSet", "GroundObjects");
 		Circle (go, 0.4f, true);
 		PlaceablePickup pp = go.AddComponent<PlaceablePickup> ();
 		pp.item = new InventoryItem (InventoryItem.Item.Snare, 1);
@@ -418,11 +418,11 @@ public static class CampWorld
 
 	static void IceHole ()
 	{
-		GameObject chips = P ("IceChips", null);
+		GameObject chips = AddPrefab ("IceChips", null);
 		chips.AddComponent<ParticleSystem> ();
 		chips.AddComponent<DestoryInTime> ().lifetime = 1;
 
-		GameObject go = P ("IceHole", "IceHole0", "GroundObjects", "IceHole");
+		GameObject go = AddPrefab ("IceHole", "IceHole0", "GroundObjects", "IceHole");
 		Circle (go, 0.5f, true);
 		SpriteRenderer fish = Kit.Renderer (Kit.Obj ("FloppingFish", go.transform, 0, 0.3f), "FlopFish0");
 		fish.enabled = false;
@@ -441,7 +441,7 @@ public static class CampWorld
 	// Cabin storage (no sprite: saved as id 21) and the food cache (id 22): slots 14–25 of the bag.
 	static void Storage (string name, bool shows)
 	{
-		GameObject go = P (name, shows ? name : null);
+		GameObject go = AddPrefab (name, shows ? name : null);
 		go.AddComponent<ExtraInventoryController> ().items = Empty (12);
 		if (shows) {
 			Box (go, 1.5f, 1, false, 0.5f);
@@ -452,7 +452,7 @@ public static class CampWorld
 
 	static void Butterfly ()
 	{
-		GameObject go = P ("Butterfly", null);
+		GameObject go = AddPrefab ("Butterfly", null);
 		// child 0 carries the sprite (SunController gives the shadow the first child's sprite)
 		GameObject wings = Kit.Obj ("ButterflyObject", go.transform, 0, 1);
 		Kit.Renderer (wings, "ButterflyOpen0");
@@ -467,7 +467,7 @@ public static class CampWorld
 
 	static Transform Track ()
 	{
-		GameObject go = P ("Track", "Track", "Shadow");
+		GameObject go = AddPrefab ("Track", "Track", "Shadow");
 		go.GetComponent<SpriteRenderer> ().sortingOrder = -500;
 		TrackController tc = go.AddComponent<TrackController> ();
 		tc.renderer = go.GetComponent<SpriteRenderer> ();
@@ -479,7 +479,7 @@ public static class CampWorld
 	// moved by velocity, the walk animation and footprints in the snow. Its controller is added by the caller.
 	static GameObject Animal (string name, float radius, float health, float minHurt, InventoryItem[] loot, Transform track, JournalItem.CanSeeObject? see)
 	{
-		GameObject go = P (name, name + "Forward");
+		GameObject go = AddPrefab (name, name + "Forward");
 		Circle (go, radius, true);
 		HealthController hc = go.AddComponent<HealthController> ();
 		hc.health = health;
@@ -510,7 +510,7 @@ public static class CampWorld
 	static void Hole (string name, Transform animal, JournalItem.CanSeeObject? see)
 	{
 		// no shadow: the save counts the hole's children as animals in it
-		GameObject go = P (name, name + "Used_Summer", "GroundObjects");
+		GameObject go = AddPrefab (name, name + "Used_Summer", "GroundObjects");
 		Circle (go, 0.4f, true);
 		BunnyHoleController bh = go.AddComponent<BunnyHoleController> ();
 		bh.bunnyPrefab = animal;
@@ -523,14 +523,14 @@ public static class CampWorld
 	static void LakePrefabs ()
 	{
 		foreach (string n in new[] { "Ripple", "DirectionRipple" }) {
-			GameObject r = P (n, n, "Shadow");
+			GameObject r = AddPrefab (n, n, "Shadow");
 			r.GetComponent<SpriteRenderer> ().sortingOrder = -900;
 			RippleController rc = r.AddComponent<RippleController> ();
 			rc.renderer = r.GetComponent<SpriteRenderer> ();
 			rc.rippleTime = 1.5f;
 		}
 
-		GameObject fish = P ("Fish", null, "Objects", "Fish");
+		GameObject fish = AddPrefab ("Fish", null, "Objects", "Fish");
 		Circle (fish, 0.2f, true);
 		fish.AddComponent<Rigidbody2D> ().gravityScale = 0;
 		SpriteRenderer body = Kit.Renderer (Kit.Obj ("FishSprite", fish.transform), "FishUnderWater", "Shadow");
@@ -549,7 +549,7 @@ public static class CampWorld
 		fc.affectedSprites = new SpriteRenderer[] { body };
 		See (fish, JournalItem.CanSeeObject.Fish);
 
-		GameObject cattail = P ("Cattail", "CattailA_Summer");
+		GameObject cattail = AddPrefab ("Cattail", "CattailA_Summer");
 		Box (cattail, 0.3f, 0.8f, true, 0.4f);
 		CattailController cc = cattail.AddComponent<CattailController> ();
 		cc.sprites = new Sprite[] { Kit.Sprite ("CattailA_Summer"), Kit.Sprite ("CattailA_Winter"), Kit.Sprite ("CattailB_Summer"), Kit.Sprite ("CattailB_Winter") };

@@ -81,66 +81,66 @@ public class GameHost
 		if (hash >= 0) {
 			line = line.Substring (0, hash);
 		}
-		string[] a = line.Trim ().Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
-		if (a.Length == 0) {
+		string[] words = line.Trim ().Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) {
 			return;
 		}
-		switch (a [0].ToLowerInvariant ()) {
+		switch (words [0].ToLowerInvariant ()) {
 		case "wait":
-			Wait (F (a [1]));
+			Wait (ParseFloat (words [1]));
 			break;
 		case "frames":
-			for (int i = int.Parse (a [1]); i > 0 && !quit; i--) {
+			for (int i = int.Parse (words [1]); i > 0 && !quit; i--) {
 				Frame ();
 			}
 			break;
 		case "press":
-			Input.SetKey (Key (a [1]), true);
+			Input.SetKey (Key (words [1]), true);
 			Frame ();
-			Input.SetKey (Key (a [1]), false);
+			Input.SetKey (Key (words [1]), false);
 			Frame ();
 			break;
 		case "hold":
-			Input.SetKey (Key (a [1]), true);
+			Input.SetKey (Key (words [1]), true);
 			Frame ();
 			break;
 		case "release":
-			Input.SetKey (Key (a [1]), false);
+			Input.SetKey (Key (words [1]), false);
 			Frame ();
 			break;
 		case "mouse":
-			Input.SetMousePosition (Point (a, 1));
+			Input.SetMousePosition (Point (words, 1));
 			Frame ();
 			break;
 		case "mousedown":
 		case "mouseup":
-			if (a.Length > 1) {
-				Input.SetMousePosition (Point (a, 1));
+			if (words.Length > 1) {
+				Input.SetMousePosition (Point (words, 1));
 			}
-			Input.SetMouseButton (0, a [0].ToLowerInvariant () == "mousedown");
+			Input.SetMouseButton (0, words [0].ToLowerInvariant () == "mousedown");
 			Frame ();
 			break;
 		case "click":
 		case "rightclick":
-			int button = a [0].ToLowerInvariant () == "click" ? 0 : 1;
-			Input.SetMousePosition (Point (a, 1));
+			int button = words [0].ToLowerInvariant () == "click" ? 0 : 1;
+			Input.SetMousePosition (Point (words, 1));
 			Input.SetMouseButton (button, true);
 			Frame ();
 			Input.SetMouseButton (button, false);
 			Frame ();
 			break;
 		case "tap":
-			Touch (TouchPhase.Began, Point (a, 1));
+			Touch (TouchPhase.Began, Point (words, 1));
 			Frame ();
-			Touch (TouchPhase.Ended, Point (a, 1));
+			Touch (TouchPhase.Ended, Point (words, 1));
 			Frame ();
 			break;
 		case "touch":
-			Touch (TouchPhase.Began, Point (a, 1));
+			Touch (TouchPhase.Began, Point (words, 1));
 			Frame ();
 			break;
 		case "touchmove":
-			Touch (TouchPhase.Moved, Point (a, 1));
+			Touch (TouchPhase.Moved, Point (words, 1));
 			Frame ();
 			break;
 		case "untouch":
@@ -148,22 +148,22 @@ public class GameHost
 			Frame ();
 			break;
 		case "axis":
-			Input.SetAxis (a [1], F (a [2]));
+			Input.SetAxis (words [1], ParseFloat (words [2]));
 			Frame ();
 			break;
 		case "button":
-			Input.SetButton (a [1], a [2] != "0");
+			Input.SetButton (words [1], words [2] != "0");
 			Frame ();
 			break;
 		case "joystick":
-			Input.SetJoystickNames (a.Skip (1).ToArray ());
+			Input.SetJoystickNames (words.Skip (1).ToArray ());
 			break;
 		case "ui":
-			Find (a [1]).GetComponent<Button> ().OnPointerClick (null);
+			Find (words [1]).GetComponent<Button> ().OnPointerClick (null);
 			Frame ();
 			break;
 		case "slider":
-			Find (a [1]).GetComponent<Slider> ().value = F (a [2]);
+			Find (words [1]).GetComponent<Slider> ().value = ParseFloat (words [2]);
 			Frame ();
 			break;
 		case "screen":
@@ -171,7 +171,7 @@ public class GameHost
 			break;
 		case "invalidversion":
 			// what the Steam client (not here) would report: the game's SteamDetails takes it to the error screen
-			UnityEngine.Object.FindObjectOfType<SteamDetails> ().setInvalidVersion (string.Join (" ", a.Skip (1)));
+			UnityEngine.Object.FindObjectOfType<SteamDetails> ().setInvalidVersion (string.Join (" ", words.Skip (1)));
 			Frame ();
 			break;
 		case "quit":
@@ -192,7 +192,7 @@ public class GameHost
 		Input.SetTouches (touches.ToArray ());
 	}
 
-	static float F (string s)
+	static float ParseFloat (string s)
 	{
 		return float.Parse (s, Inv);
 	}
@@ -217,12 +217,12 @@ public class GameHost
 
 	// A screen point: "x y" in pixels, or the name of an object (a UI object's point is its position on the
 	// screen, a world object's is where the main camera shows it).
-	public static Vector3 Point (string[] a, int i)
+	public static Vector3 Point (string[] words, int i)
 	{
-		if (a.Length > i + 1 && float.TryParse (a [i], NumberStyles.Float, Inv, out float x)) {
-			return new Vector3 (x, F (a [i + 1]), 0);
+		if (words.Length > i + 1 && float.TryParse (words [i], NumberStyles.Float, Inv, out float x)) {
+			return new Vector3 (x, ParseFloat (words [i + 1]), 0);
 		}
-		return ScreenPoint (Find (a [i]));
+		return ScreenPoint (Find (words [i]));
 	}
 
 	public static Vector3 ScreenPoint (GameObject go)

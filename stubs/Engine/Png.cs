@@ -32,7 +32,7 @@ namespace UnityEngine
 
         static void WriteUInt(Stream s, uint v) { s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v); }
         static uint ReadUInt(byte[] b, int o) => (uint)(b[o] << 24 | b[o + 1] << 16 | b[o + 2] << 8 | b[o + 3]);
-        static byte B(float v) => (byte)Math.Round(Mathf.Clamp01(v) * 255f);
+        static byte ToByte(float v) => (byte)Math.Round(Mathf.Clamp01(v) * 255f);
 
         static void WriteChunk(Stream s, string type, byte[] data)
         {
@@ -57,8 +57,8 @@ namespace UnityEngine
                 for (int x = 0; x < w; x++)
                 {
                     Color c = pixels[y * w + x];
-                    raw[o++] = B(c.r); raw[o++] = B(c.g); raw[o++] = B(c.b);
-                    if (alpha) raw[o++] = B(c.a);
+                    raw[o++] = ToByte(c.r); raw[o++] = ToByte(c.g); raw[o++] = ToByte(c.b);
+                    if (alpha) raw[o++] = ToByte(c.a);
                 }
             }
             var ms = new MemoryStream();

@@ -279,8 +279,8 @@ namespace UnityEngine
         }
 
         bool HasAlpha => format != TextureFormat.RGB24;
-        static float Q(float v) => (float)Math.Round(Mathf.Clamp01(v) * 255f) / 255f;
-        Color Store(Color c) => new Color(Q(c.r), Q(c.g), Q(c.b), HasAlpha ? Q(c.a) : 1f);
+        static float Quantize(float v) => (float)Math.Round(Mathf.Clamp01(v) * 255f) / 255f;
+        Color Store(Color c) => new Color(Quantize(c.r), Quantize(c.g), Quantize(c.b), HasAlpha ? Quantize(c.a) : 1f);
 
         public Color GetPixel(int x, int y)
         {
