@@ -47,11 +47,6 @@ public static class Kit
 		return go;
 	}
 
-	public static T Add<T> (GameObject go) where T : Component
-	{
-		return go.AddComponent<T> ();
-	}
-
 	public static T Obj<T> (string name, Transform parent = null, float x = 0, float y = 0) where T : Component
 	{
 		return Obj (name, parent, x, y).AddComponent<T> ();
