@@ -775,10 +775,10 @@ public static class CampHud
 		RoarController roar = go.AddComponent<RoarController> ();
 		roar.animController = anim;
 		string[] dirs = { "Forward", "Right", "Backward", "Left" };
-		roar.standingUpFrames = new Sprite[4];
-		roar.standUpFrames = new Sprite[4];
-		roar.growlFrames = new RoarController.SpriteGroup[4];
-		for (int i = 0; i < 4; i++) {
+		roar.standingUpFrames = new Sprite[dirs.Length];
+		roar.standUpFrames = new Sprite[dirs.Length];
+		roar.growlFrames = new RoarController.SpriteGroup[dirs.Length];
+		for (int i = 0; i < dirs.Length; i++) {
 			roar.standingUpFrames [i] = Kit.Sprite ("BearStandingUp" + dirs [i]);
 			roar.standUpFrames [i] = Kit.Sprite ("BearStandUp" + dirs [i]);
 			roar.growlFrames [i] = new RoarController.SpriteGroup ();

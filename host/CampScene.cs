@@ -465,7 +465,7 @@ public static class CampScene
 		GameObject row = Kit.Prefab ("JournalRow", holder);
 		MenuItemRowController rowController = row.AddComponent<MenuItemRowController> ();
 		rowController.items = new JournalItemController[5];
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < rowController.items.Length; i++) {
 			GameObject cell = Kit.Obj ("JournalCell" + i, row.transform, -320 + 160 * i, 0);
 			JournalItemController item = cell.AddComponent<JournalItemController> ();
 			item.ivBackground = cell.AddComponent<Image> ();
@@ -557,9 +557,9 @@ public static class CampScene
 		string[] camps = { "Woodland", "WoodlandLake", "Alpine", "Mountain" };
 		float[] x = { 300, 520, 760, 980 };
 		float[] y = { 200, 330, 450, 560 };
-		map.campDots = new Image[4];
-		map.options = new Transform[4];
-		map.goToCamp = new Transform[4];
+		map.campDots = new Image[camps.Length];
+		map.options = new Transform[camps.Length];
+		map.goToCamp = new Transform[camps.Length];
 		for (int i = 0; i < camps.Length; i++) {
 			int id = i;
 			map.campDots [i] = Kit.Button ("MapCamp" + camps [i], menus.transform, x [i], y [i], () => map.onOpenCamp (id)).GetComponent<Image> ();
@@ -579,7 +579,7 @@ public static class CampScene
 
 		// the trails between neighbouring camps, in map (world) units around the map's centre
 		map.dottedLines = new CreateDottedLine[3];
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < map.dottedLines.Length; i++) {
 			CreateDottedLine trail = Kit.Obj<CreateDottedLine> ("MapTrail" + i, c, 0, 0);
 			trail.lineRenderer = trail.gameObject.AddComponent<LineRenderer> ();
 			trail.lineRenderer.useWorldSpace = false;

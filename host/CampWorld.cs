@@ -169,7 +169,7 @@ public static class CampWorld
 
 		float[] angles = { 20, 140, 250 };
 		for (int i = 0; i < angles.Length; i++) {
-			float a = angles [i] * Mathf.PI / 180;
+			float a = angles [i] * Mathf.Deg2Rad;
 			GameObject g = Kit.Obj ("CattailGroup" + i, lake.transform, Mathf.Cos (a) * (lakeRadius - 0.5f), Mathf.Sin (a) * (lakeRadius - 0.5f));
 			CircleCollider2D gc = g.AddComponent<CircleCollider2D> ();
 			gc.radius = 1;

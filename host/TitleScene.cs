@@ -39,7 +39,7 @@ public static class TitleScene
 		selector.players = new PlayerMenuAnimator[2];
 		selector.images = new Image[2];
 		string[] gender = { "Male", "Female" };
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < gender.Length; i++) {
 			int id = i;
 			Button b = Kit.Button (gender [i] + "Button", menu.characterSelect.transform, 440 + 400 * i, 360, () => selector.onPlayerSelected (id));
 			selector.images [i] = b.GetComponent<Image> ();
@@ -102,7 +102,7 @@ public static class TitleScene
 		menu.continueGameMenu = Kit.Obj ("ContinueGameMenu", m);
 		Transform cg = menu.continueGameMenu.transform;
 		menu.continueGameButtons = new ContinueGameFile[4];
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < menu.continueGameButtons.Length; i++) {
 			int id = i;
 			Button b = Kit.Button ("ContinueSlot" + i, cg, 250 + 260 * i, 420, () => menu.onContinueGameSelected (id));
 			ContinueGameFile file = b.gameObject.AddComponent<ContinueGameFile> ();

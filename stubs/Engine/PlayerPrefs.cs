@@ -53,9 +53,8 @@ namespace UnityEngine
 
         public static void Save()
         {
-            var d = Data;
             var sb = new StringBuilder();
-            foreach (var kv in d)
+            foreach (var kv in Data)
             {
                 string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
                 string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : System.Convert.ToString(kv.Value, CultureInfo.InvariantCulture);

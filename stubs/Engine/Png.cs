@@ -62,7 +62,7 @@ namespace UnityEngine
                 }
             }
             var ms = new MemoryStream();
-            ms.Write(Signature, 0, 8);
+            ms.Write(Signature, 0, Signature.Length);
             var ihdr = new MemoryStream();
             WriteUInt(ihdr, (uint)w); WriteUInt(ihdr, (uint)h);
             ihdr.WriteByte(8); ihdr.WriteByte((byte)(alpha ? 6 : 2)); ihdr.WriteByte(0); ihdr.WriteByte(0); ihdr.WriteByte(0);
@@ -79,12 +79,12 @@ namespace UnityEngine
             w = h = 0; pixels = null; alpha = false;
             try
             {
-                if (data == null || data.Length < 8) return false;
-                for (int i = 0; i < 8; i++) if (data[i] != Signature[i]) return false;
+                if (data == null || data.Length < Signature.Length) return false;
+                for (int i = 0; i < Signature.Length; i++) if (data[i] != Signature[i]) return false;
                 int depth = 0, type = 0, interlace = 0;
                 byte[] palette = null, trns = null;
                 var idat = new MemoryStream();
-                int p = 8;
+                int p = Signature.Length;
                 while (p + 8 <= data.Length)
                 {
                     int len = (int)ReadUInt(data, p);
