@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The cabin menu (job Q) and the in-game menu (job S).
+// The cabin menu and the in-game menu.
 public class CabinAndMenuTests
 {
 	static GameHost InCamp ()

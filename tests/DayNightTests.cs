@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Day and night, the wake-up energy, the seasons and death (jobs K, B4).
+// Day and night, the wake-up energy, the seasons and death.
 public class DayNightTests
 {
 	// Saves made before the game starts, then the first one continued from the title to its arrival screen.
